@@ -14,7 +14,7 @@ public class DialogWindowModel : IDialogWindowController
         _closeCallback = closeCallback;
     }
 
-    public void SetPanel(DialogType type, bool show)
+    public void SetPanel(DialogType type, bool show = true)
     {
         _view.SetPanel(type, show);
     }

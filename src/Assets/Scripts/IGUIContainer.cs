@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class IGUIContainer : MonoBehaviour
+{
+    public GUIControls interface_Controls;
+    public GUIBoosters interface_Boosters;
+}

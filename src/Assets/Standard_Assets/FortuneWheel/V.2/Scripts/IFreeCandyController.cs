@@ -1,0 +1,6 @@
+public interface IFreeCandyController
+{
+    void OnVideoClick ();
+    void OnCloseClick ();
+    void OnCloseNoVideoClick ();
+}

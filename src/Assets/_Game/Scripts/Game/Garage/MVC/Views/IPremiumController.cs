@@ -1,0 +1,5 @@
+public interface IPremiumController {
+    void OnShowItemClick(string index);
+    void OnPremiumClick(string index);
+    void OnSuperGunClick();
+}

@@ -1,0 +1,227 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+namespace MadDay.Tests
+{
+    /// <summary>Jobs J5, J6, J7, J17 (restore, Facebook, Game Center, mail and friends) and the service rules they rest on.</summary>
+    public class ServicesTests
+    {
+        // ANNA sent a gift, BOB asks for one, CARL has sent nothing
+        const string Friends = "<facebook><friend id=\"101\" name=\"ANNA\" score=\"1200\"><request type=\"Send\"/></friend>"
+            + "<friend id=\"102\" name=\"BOB\" score=\"800\"><request type=\"AskFor\"/></friend>"
+            + "<friend id=\"103\" name=\"CARL\" score=\"300\"/></facebook>";
+
+        // The game from StartUp to the menu; facebook: the friends file's text (none: no file), offline: MADDAY_OFFLINE.
+        static GameSession Start(string facebook = null, bool offline = false)
+        {
+            Dictionary<string, string> env = new Dictionary<string, string>();
+            if (facebook != null)
+            {
+                string path = Path.Combine(Path.GetTempPath(), "madday-fb-" + Guid.NewGuid().ToString("N") + ".xml");
+                File.WriteAllText(path, facebook);
+                env["MADDAY_FACEBOOK"] = path;
+            }
+            if (offline) env["MADDAY_OFFLINE"] = "1";
+            GameSession s = new GameSession("StartUp", null, env);
+            s.Run("frames 200");
+            Assert.True(Shown(s, "MenuView"), "menu not reached");
+            return s;
+        }
+
+        static bool Shown(GameSession s, string path) { return !s.Show(path).StartsWith("not found"); }
+
+        static object Invoke(GameSession s, string type, string method, params object[] args)
+        {
+            Type t = s.FindType(type);
+            object target = t.GetProperty("instance") != null ? t.GetProperty("instance").GetValue(null)
+                : t.GetField("Instance") != null ? t.GetField("Instance").GetValue(null) : null;
+            foreach (MethodInfo m in t.GetMethods())
+                if (m.Name == method && m.GetParameters().Length == args.Length) return m.Invoke(m.IsStatic ? null : target, args);
+            throw new MissingMethodException(type, method);
+        }
+
+        [Fact]
+        public void J5_RestoreFindsNothingAndShowsTheFailedWindow()
+        {
+            using (GameSession s = Start())
+            {
+                string log = s.Run("click _settingsBtn", "click _restoreBtn");
+                Assert.Contains("Billing: nothing to restore", log);
+                string window = s.Show("restoreWindow");
+                Assert.Contains("NOTHING TO RESTORE", window);
+                Assert.DoesNotContain("PURCHASES RESTORED", window);
+                Assert.False((bool)s.Get("Progress.game.atLeastOnePurchase"));
+                Assert.False((bool)s.Get("Progress.premium.boughtItems[0]"));
+            }
+        }
+
+        [Fact]
+        public void J6_FacebookLogInAndOutFromTheMenu()
+        {
+            using (GameSession s = Start(Friends))
+            {
+                Assert.True(Shown(s, "MenuView/_menuFacebookBtn"));
+                Assert.Contains("Facebook: logged in as YOU with 3 friends", s.Run("click _menuFacebookBtn", "frames 2"));
+                Assert.False(Shown(s, "MenuView/_menuFacebookBtn"));
+                s.Run("click _settingsBtn");
+                Assert.Contains("\"LOG OUT\"", s.Show("_facebookBtn"));
+                Assert.Contains("Facebook: logged out", s.Run("click _facebookBtn"));
+                Assert.Contains("\"LOG IN\"", s.Show("_facebookBtn"));
+                Assert.True(Shown(s, "MenuView/_menuFacebookBtn"));
+                Assert.False((bool)s.Get("Lorvizo.Social.FBLeaderboard.IsUserLoggedIn"));
+            }
+        }
+
+        [Fact]
+        public void J6_OfflineLogInFailsWithTheConnectionDialog()
+        {
+            using (GameSession s = Start(Friends, true))
+            {
+                Assert.Contains("Facebook: no connection", s.Run("click _menuFacebookBtn", "frames 2"));
+                Assert.True(Shown(s, "MenuView/_menuFacebookBtn"));
+                Assert.Contains("NO CONNECTION", s.Show("_panelConnection"));
+            }
+        }
+
+        [Fact]
+        public void J7_AchievementsAndScoresShowWhatWasReported()
+        {
+            using (GameSession s = Start())
+            {
+                Invoke(s, "GameCenter", "CheckDriver", 500);
+                Invoke(s, "GameCenter", "SubmitDistance", 300);
+                string log = s.Run("click _achButton", "click _scoreButton");
+                Assert.Contains("GameCenter achievements: Driver 500", log);
+                Assert.Contains("GameCenter leaderboards: Distance 300", log);
+            }
+        }
+
+        [Fact]
+        public void J7_OfflineOpensTheConnectionDialog()
+        {
+            using (GameSession s = Start(null, true))
+            {
+                string log = s.Run("click _achButton", "frames 2");
+                Assert.DoesNotContain("GameCenter achievements", log);
+                Assert.Contains("NO CONNECTION", s.Show("_panelConnection"));
+                s.Run("click _pConnectBtnClose");
+                Assert.False(Shown(s, "_panelConnection"));
+            }
+        }
+
+        // Menu: log in, then the garage (comics already seen).
+        static GameSession Garage()
+        {
+            GameSession s = Start(Friends);
+            s.Run("click _menuFacebookBtn", "frames 2");
+            s.Set("Progress.game.isComicsShowed", true);
+            s.Run("click _playBtn", "frames 60");
+            Assert.True(Shown(s, "GarageView"), "garage not reached");
+            return s;
+        }
+
+        [Fact]
+        public void J17_MailAcceptsTheGiftAndAnswersTheAsk()
+        {
+            using (GameSession s = Garage())
+            {
+                Assert.Contains("\"2\"", s.Show("Counter 1/Marker/Text"));
+                int fuel = Convert.ToInt32(s.Get("GameEnergy.GetEnergy"));
+                s.Run("click _mailBtn", "frames 2");
+                string list = s.Show("_panelMessage");
+                Assert.Contains("\"YOU GOT A GIFT\"", list);
+                Assert.Contains("\"ANNA\"", list);
+                Assert.Contains("\"YOUR FRIEND ASKS A GIFT\"", list);
+                Assert.Contains("\"BOB\"", list);
+                string log = s.Run("click _pMessageBtnCheckAll", "frames 1", "click _pMessageBtnAccept", "frames 2");
+                Assert.Contains("Facebook: gift \"Free fuel\" sent to BOB (102)", log);
+                Assert.Equal(fuel + 5, Convert.ToInt32(s.Get("GameEnergy.GetEnergy")));
+                Assert.False(Shown(s, "_panelMessage"));
+                Assert.False(Shown(s, "Counter 1"));
+            }
+        }
+
+        [Fact]
+        public void J17_NoFuelAsksTheCheckedFriends()
+        {
+            using (GameSession s = Garage())
+            {
+                s.Set("Progress.gameEnergy.fuel", 0);
+                s.Run("click _goButton", "frames 2", "click _pNoFuelBtnAsk", "frames 2");
+                string list = s.Show("_panelAskForFuel");
+                foreach (string name in new[] { "ANNA", "BOB", "CARL" }) Assert.Contains("\"" + name + "\"", list);
+                Assert.DoesNotContain("\"YOU\"", list);
+                string log = s.Run("click _btnChekAll", "frames 1", "click _btnSend", "frames 2");
+                Assert.Contains("Facebook: ask for a gift \"Need fuel\" sent to ANNA (101)", log);
+                Assert.Contains("sent to CARL (103)", log);
+                Assert.False(Shown(s, "_panelAskForFuel"));
+            }
+        }
+
+        [Fact]
+        public void Mail_OneRequestPerFriendAndKind()
+        {
+            string twice = Friends.Replace("<request type=\"Send\"/>", "<request type=\"Send\"/><request type=\"Send\"/><request type=\"AskFor\"/>");
+            using (GameSession s = Start(twice))
+            {
+                s.Run("click _menuFacebookBtn", "frames 2");
+                IList sends = (IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueSends");
+                IList asks = (IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueAsks");
+                Assert.Equal(1, sends.Count);
+                Assert.Equal(2, asks.Count);
+                Invoke(s, "Lorvizo.Social.FBMail", "RemoveRequest", sends[0]);
+                Assert.Empty((IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueSends"));
+                Assert.Equal("Deleted", sends[0].GetType().GetField("State").GetValue(sends[0]).ToString());
+            }
+        }
+
+        [Fact]
+        public void Mail_CanSendToUserUntilMarked()
+        {
+            using (GameSession s = Start(Friends))
+            {
+                Assert.True((bool)Invoke(s, "Lorvizo.Social.FBMail", "CanSendToUser", "101"));
+                Invoke(s, "Lorvizo.Social.FBMail", "SendedTo", "101");
+                Assert.False((bool)Invoke(s, "Lorvizo.Social.FBMail", "CanSendToUser", "101"));
+                Assert.True((bool)Invoke(s, "Lorvizo.Social.FBMail", "CanSendToUser", "102"));
+            }
+        }
+
+        [Fact]
+        public void Billing_UnpaidUnlessTheTestApproves()
+        {
+            using (GameSession s = Start())
+            {
+                int bought = 0;
+                object bike = Enum.Parse(s.FindType("Lorvizo.InAppPurchases.Purchase"), "Bike");
+                Action onBought = () => bought++;
+                Invoke(s, "Lorvizo.InAppPurchases.InAppManager", "Purchase", bike, onBought);
+                Assert.Equal(0, bought);
+                s.Call("Lorvizo.InAppPurchases.InAppManager", "ApproveNextPurchase");
+                Invoke(s, "Lorvizo.InAppPurchases.InAppManager", "Purchase", bike, onBought);
+                Invoke(s, "Lorvizo.InAppPurchases.InAppManager", "Purchase", bike, onBought);
+                Assert.Equal(1, bought);
+                Assert.Equal("", Invoke(s, "Lorvizo.InAppPurchases.InAppManager", "GetPrice", bike));
+            }
+        }
+
+        [Fact]
+        public void GameCenter_KeepsTheBestValue()
+        {
+            using (GameSession s = Start())
+            {
+                foreach (int v in new[] { 20, 50, 30 }) Invoke(s, "GameCenter", "CheckMagnat", v);
+                foreach (int v in new[] { 900, 400 }) Invoke(s, "GameCenter", "SubmitScore", v);
+                string log = s.Run("click _achButton", "click _scoreButton");
+                Assert.Contains("GameCenter achievements: Magnat 50", log);
+                Assert.Contains("GameCenter leaderboards: Score 900", log);
+                Invoke(s, "GameCenter", "ResetAllAchievements");
+                Assert.Contains("GameCenter achievements: none reported", s.Run("click _achButton"));
+            }
+        }
+    }
+}
