@@ -65,7 +65,7 @@ namespace MadDay.Tests
             object value = null;
             foreach (string m in members)
             {
-                value = Member(type, type == target ? null : target, m);
+                value = Member(type, ReferenceEquals(type, target) ? null : target, m);
                 target = value;
                 type = value == null ? null : value.GetType();
             }

@@ -92,11 +92,13 @@ namespace MadDay.Tests
         {
             using (GameSession s = Start())
             {
-                Invoke(s, "GameCenter", "CheckDriver", 500);
-                Invoke(s, "GameCenter", "SubmitDistance", 300);
-                string log = s.Run("click _achButton", "click _scoreButton");
-                Assert.Contains("GameCenter achievements: Driver 500", log);
-                Assert.Contains("GameCenter leaderboards: Distance 300", log);
+                Assert.Contains("GameCenter achievements: none reported", s.Run("click _achButton"));
+                s.Set("Progress.game.currency", 100000);
+                s.Set("Progress.game.isComicsShowed", true);
+                s.Run("click _playBtn", "frames 60", "click _gunBtn", "click _armorBtn");
+                string log = s.Run("click GarageView/_achButton", "click GarageView/_scoreButton");
+                Assert.Contains("GameCenter achievements: Mechanic 2", log);
+                Assert.Contains("GameCenter leaderboards: none reported", log);
             }
         }
 
@@ -171,7 +173,7 @@ namespace MadDay.Tests
                 s.Run("click _menuFacebookBtn", "frames 2");
                 IList sends = (IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueSends");
                 IList asks = (IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueAsks");
-                Assert.Equal(1, sends.Count);
+                Assert.Single(sends);
                 Assert.Equal(2, asks.Count);
                 Invoke(s, "Lorvizo.Social.FBMail", "RemoveRequest", sends[0]);
                 Assert.Empty((IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueSends"));

@@ -1,8 +1,9 @@
 // Prefabs Car_0..Car_4 (the garage and the race load them by name): the car body (Rigidbody2D, BoxCollider2D,
-// CarController, Animator; tag CarMain, layer Car) with two wheels (CircleCollider2D + Rigidbody2D), a turret
+// CarController, Animator; tag CarMain, layer Car) with two wheels (CircleCollider2D + Rigidbody2D, and the race's
+// CollisionEvent that tells the car it has landed), a turret
 // (TurelScript, Animation) with its ShootPoint, the car's skin layers (one child per level), and the player child
 // (PlayerController, Animator, Rigidbody2D, BoxCollider2D; tag and layer Player) with its PlayerGun and ShootPoint
-// and the player's skin layers.
+// and the player's skin layers and the Shadow the race shows when he is out of the car.
 using UnityEngine;
 
 namespace MadDay.Host
@@ -34,6 +35,7 @@ namespace MadDay.Host
             player.transform.SetParent(car.transform, false);
             player.transform.localPosition = new Vector3(-0.5f, 1.2f);
             player.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1.6f);
+            player.AddComponent<Shadow>();
             GameObject gun = new GameObject("PlayerGun", typeof(Animation));
             gun.transform.SetParent(player.transform, false);
             gun.transform.localPosition = new Vector3(0.3f, 0.2f);
@@ -54,6 +56,7 @@ namespace MadDay.Host
             wheel.transform.SetParent(car, false);
             wheel.transform.localPosition = new Vector3(x, -0.9f);
             wheel.AddComponent<CircleCollider2D>().radius = 0.6f;
+            wheel.AddComponent<CollisionEvent>();
         }
     }
 }

@@ -99,7 +99,7 @@ namespace MadDay.Host
                 boss.Steps.Add(c);
                 step.SetActive(false);
             }
-            boss.gameObject.SetActive(false);
+            holder.allEnemies.Add(boss);
         }
 
         static T Enemy<T>(Transform holder, string name, EnemyController.enemyType type, float speed, float gravity, GameObject bullet) where T : EnemyController
