@@ -1,28 +1,379 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace MadDay.Tests
 {
+    /// <summary>Jobs J25 (its window), J26, J28, J29, J30 (the race's GUI and end) and the HUD rules.</summary>
     public class RaceGuiTests
     {
-        [Fact]
-        public void Scratch()
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        // The race (scene Trip) with the given progress, past its loading; from day 2 past the boosters panel.
+        static GameSession Race(int days = 1, bool raceTutorialShown = true, IDictionary<string, string> env = null, params object[] progress)
         {
-            using (GameSession s = new GameSession("Trip", null, new Dictionary<string, string> { { "MADDAY_FACEBOOK", "/tmp/madday/gx-gui/fb.xml" } }))
+            GameSession s = new GameSession("Trip", null, env);
+            s.Set("Progress.tutorial.isRaceShown", raceTutorialShown);
+            s.Set("Progress.tutorial.isBoostersShown", true);
+            s.Set("Progress.statistics.days", days);
+            for (int i = 0; i < progress.Length; i += 2) s.Set((string)progress[i], progress[i + 1]);
+            s.Run("load Trip", "frames 150");
+            if (Shown(s, "_boosterPanel/_goBtn")) s.Run("click _boosterPanel/_goBtn");
+            return s;
+        }
+
+        // A button of the cheats window (MadDayCheats, as the credits cheat opens it).
+        static void Cheat(GameSession s, string button)
+        {
+            s.Call("MadDayCheats", "CreateCheats");
+            s.Run("click " + button);
+        }
+
+        static bool Shown(GameSession s, string path) { return !s.Show(path).StartsWith("not found"); }
+
+        static string Text(GameSession s, string path)
+        {
+            Match m = Regex.Match(s.Show(path), "^\\S+ \"(.*)\"");
+            Assert.True(m.Success, "no text at " + path);
+            return m.Groups[1].Value;
+        }
+
+        static int Int(GameSession s, string path) { return Convert.ToInt32(s.Get(path)); }
+
+        static float CarX(GameSession s) { return Convert.ToSingle(s.Get("RaceLogic.instance.car.transform.position.x")); }
+
+        static object Find(GameSession s, string path)
+        {
+            object go = s.FindType("MadDay.Host.GameHost").GetMethod("Find").Invoke(null, new object[] { path });
+            Assert.NotNull(go);
+            return go;
+        }
+
+        static float X(GameSession s, string path) { return Convert.ToSingle(Field(Field(Field(Find(s, path), "transform"), "position"), "x")); }
+
+        static object Component(GameSession s, string path, string type)
+        {
+            object go = Find(s, path);
+            return go.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(go, new object[] { s.FindType(type) });
+        }
+
+        static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+                if (f != null) return f.GetValue(o);
+                PropertyInfo p = t.GetProperty(name, All | BindingFlags.DeclaredOnly);
+                if (p != null) return p.GetValue(o);
+            }
+            throw new MissingMemberException(o.GetType().Name, name);
+        }
+
+        static float Fill(GameSession s, string path) { return (float)Field(Component(s, path, "UnityEngine.UI.Image"), "fillAmount"); }
+
+        static object Invoke(object target, string method, params object[] args)
+        {
+            foreach (MethodInfo m in target.GetType().GetMethods(All))
+                if (m.Name == method && m.GetParameters().Length == args.Length) return m.Invoke(target, args);
+            throw new MissingMethodException(target.GetType().Name, method);
+        }
+
+        // Runs frames one at a time until path shows (at most max frames).
+        static void Until(GameSession s, string path, int max)
+        {
+            for (int i = 0; i < max && !Shown(s, path); i++) s.Run("frames 1");
+            Assert.True(Shown(s, path), path + " did not show");
+        }
+
+        [Fact]
+        public void J25_PlayerKilledShowsResultCountingUp()
+        {
+            using (GameSession s = Race())
+            {
+                s.Run("frames 150");
+                Cheat(s, "Die Car");
+                s.Run("frames 20");
+                Assert.False((bool)s.Get("RaceLogic.instance.player.IsInCar"));
+                Assert.False(Shown(s, "_revivePanel"));
+                Assert.True(Shown(s, "GUIView/_playerIcon"));
+                Assert.False(Shown(s, "GUIView/_carIcon"));
+                int currency = Int(s, "Progress.game.currency");
+                Cheat(s, "Die Bob");
+                int enemy = Int(s, "RaceLogic.instance.enemyKilledCoins"), distance = Int(s, "RaceLogic.instance.distanceCoins"), collected = Int(s, "RaceLogic.instance.collectedCoins");
+                Assert.True(distance > 1);
+                Assert.Contains("_pauseBtn [off]", s.Show("GUIView"));
+                Until(s, "_resultPanel", 90);
+                Assert.Equal("Finish", s.Get("Game.currentState").ToString());
+                Assert.Equal("", Text(s, "_totalText"));
+                List<int> shown = new List<int>();
+                for (int i = 0; i < 150; i++)
+                {
+                    s.Run("frames 1");
+                    string d = Text(s, "_distanceText");
+                    if (d != "" && (shown.Count == 0 || shown[shown.Count - 1] != int.Parse(d))) shown.Add(int.Parse(d));
+                }
+                Assert.True(shown.Count > 2, string.Join(",", shown));
+                for (int i = 1; i < shown.Count; i++) Assert.True(shown[i] > shown[i - 1]);
+                Assert.Equal(enemy.ToString(), Text(s, "_enemyText"));
+                Assert.Equal(distance.ToString(), Text(s, "_distanceText"));
+                Assert.Equal(collected.ToString(), Text(s, "_collectedText"));
+                Assert.Equal((enemy + distance + collected).ToString(), Text(s, "_totalText"));
+                Assert.Equal("DAY 1", Text(s, "_dayText"));
+                Assert.Equal(currency + enemy + distance + collected, Int(s, "Progress.game.currency"));
+                Assert.Equal(1, Int(s, "Progress.statistics.deathsCount"));
+                Assert.True(Int(s, "Progress.statistics.distanceMaxReached") > 0);
+                Assert.True(Fill(s, "_tripResult/_distanceFill") > 0f);
+                s.Run("click _resultPanel/_fuelBtn", "frames 2");
+                Assert.True(Shown(s, "GetCoinsAndFuelCanvas/GetCoinsAndFuelView/_mainPanel/_fuelContent"));
+            }
+        }
+
+        [Fact]
+        public void J25_ReviveFromDayTwo()
+        {
+            using (GameSession s = Race(2, true, null, "Progress.game.boostRevive", 1))
+            {
+                s.Run("frames 150");
+                Cheat(s, "Die Car");
+                s.Run("frames 2");
+                Assert.True(Shown(s, "_revivePanel"));
+                Assert.Equal(s.Get("RaceLogic.instance.allCoins").ToString(), Text(s, "_revivePanel/_revivePriceText"));
+                Assert.Equal("1", Text(s, "_revivePanel/_reviveText"));
+                s.Run("click _revivePanel/_reviveBtn");
+                Assert.False(Shown(s, "_revivePanel"));
+                Assert.True(Shown(s, "Pool/Helicopter"));
+                Assert.Equal(true, s.Get("RaceLogic.instance.player.IsRevived"));
+                Assert.Equal(0, Int(s, "Progress.game.boostRevive"));
+            }
+        }
+
+        [Fact]
+        public void J26_PauseMenu()
+        {
+            using (GameSession s = Race())
+            {
+                s.Run("click _pauseBtn");
+                Assert.Equal("PausedRace", s.Get("Game.currentState").ToString());
+                Assert.Equal(0f, s.Get("UnityEngine.Time.timeScale"));
+                float x = CarX(s);
+                s.Run("frames 30");
+                Assert.Equal(x, CarX(s));
+                Assert.Contains("On", s.Show("_pausePanel/_musicBtn"));
+                s.Run("click _pausePanel/_musicBtn", "click _pausePanel/_soundBtn");
+                Assert.Equal(false, s.Get("Progress.settings.isMusic"));
+                Assert.Equal(false, s.Get("Progress.settings.isSound"));
+                Assert.Contains("Off", s.Show("_pausePanel/_musicBtn"));
+                Assert.DoesNotContain("On", s.Show("_pausePanel/_soundBtn"));
+                s.Run("click _resumeBtn", "frames 30");
+                Assert.False(Shown(s, "_pausePanel"));
+                Assert.Equal("Race", s.Get("Game.currentState").ToString());
+                float x1 = CarX(s);
+                Assert.True(x1 > x);
+
+                int days = Int(s, "Progress.statistics.days"), fuel = Int(s, "GameEnergy.GetEnergy");
+                s.Run("click _pauseBtn", "click _restartBtn", "frames 150");
+                Assert.Equal(days + 1, Int(s, "Progress.statistics.days"));
+                Assert.True(Int(s, "GameEnergy.GetEnergy") < fuel);
+                Assert.True(CarX(s) < x1);
+                Assert.False(Shown(s, "_pausePanel"));
+
+                s.Call("GameEnergy", "AddFuel", -1000);
+                s.Run("click _pauseBtn", "click _restartBtn", "frames 2");
+                Assert.True(Shown(s, "_panelNoFuel"));
+                s.Run("click _pNoFuelBtnClose", "click _homeBtn", "frames 5");
+                Assert.Equal("Garage", s.Get("Game.currentState").ToString());
+                Assert.True(Shown(s, "GarageView"));
+            }
+        }
+
+        [Fact]
+        public void J28_FinishPlaysFinalComicsThenResultThenEndless()
+        {
+            using (GameSession s = Race())
+            {
+                s.Run("frames 100");
+                s.Call("RaceLogic", "EndGame");
+                Assert.Equal(true, s.Get("Progress.game.tripIsEnded"));
+                Assert.Contains("tripIsEnded", File.ReadAllText(s.PrefsPath));
+                s.Run("frames 85");
+                Assert.False(Shown(s, "FinalComicsCanvas"));
+                s.Run("frames 10");
+                Assert.Equal("FinalComics", s.Get("Game.currentState").ToString());
+                Assert.False(Shown(s, "_garageBtn"));
+                s.Run("frames 250");
+                for (int i = 1; i <= 5; i++)
+                    Assert.True(Convert.ToSingle(Field(Field(Component(s, "_images/Page" + i, "UnityEngine.UI.Image"), "color"), "a")) >= 1f);
+                s.Run("click FinalComics/_garageBtn");
+                Assert.False(Shown(s, "FinalComicsCanvas"));
+                Assert.True(Shown(s, "_resultPanel"));
+                Assert.Equal("Finish", s.Get("Game.currentState").ToString());
+                Assert.Equal(true, s.Get("Progress.game.isFinalComicsShowed"));
+                s.Run("click _resultHomeBtn", "frames 60", "click _goButton", "frames 150");
+                Assert.Equal("TripEndless", s.Get("Game.CurrentScene").ToString());
+                Assert.False(Shown(s, "_progressPanel"));
+                Assert.InRange(int.Parse(Text(s, "_endlessPanel/_endlessDistanceText")), 15001, (int)CarX(s));
+                Assert.Equal(s.Get("Progress.statistics.distanceMaxReached").ToString(), Text(s, "_endlessPanel/_endlessBestText"));
+                Cheat(s, "Die Car");
+                s.Run("frames 5");
+                Cheat(s, "Die Bob");
+                s.Run("frames 70");
+                Assert.False(Shown(s, "_tripResult"));
+                Assert.Equal(s.Get("Progress.statistics.distanceMaxReached").ToString(), Text(s, "_endlessResult/_endlessResultText"));
+            }
+        }
+
+        [Fact]
+        public void J29_FirstRacePromptsJumpAndShootThenMovesOn()
+        {
+            using (GameSession s = Race(1, false))
+            {
+                Assert.Equal(true, s.Get("Progress.tutorial.isRaceShown"));
+                Until(s, "TutorialGUI/JumpPrompt", 300);
+                Assert.Equal(true, s.Get("LevelGenerator.instance.patternIsLooped"));
+                s.Run("click _jumpBtn", "frames 80");
+                Assert.False(Shown(s, "JumpPrompt"));
+                Until(s, "TutorialGUI/ShootPrompt", 600);
+                Assert.False(Shown(s, "JumpPrompt"));
+                s.Run("click _fireBtn", "frames 80");
+                Assert.False(Shown(s, "TutorialGUI"));
+                Assert.Equal(false, s.Get("LevelGenerator.instance.patternIsLooped"));
+                s.Run("frames 600");
+                Assert.DoesNotContain("tutorial", (string)s.Get("LevelGenerator.instance.currentPattern"));
+            }
+        }
+
+        [Fact]
+        public void J29_BoostersTutorialOnDayTwo()
+        {
+            using (GameSession s = new GameSession("Trip"))
             {
                 s.Set("Progress.tutorial.isRaceShown", true);
-                string o = (string)s.Call("Lorvizo.Social.FBLeaderboard", "LogIn");
-                o += s.Run("load Trip", "frames 400", "show FBAvatarSpawner");
-                o += "\nPX " + s.Get("RaceLogic.instance.player.transform.position.x");
-                try { s.FindType("FBGameAvatar").GetMethod("CreateAvatar").Invoke(null, new object[] { null }); } catch (Exception e) { o += "\nEXC " + e; }
-                o += s.Run("frames 300");
-                o += "\nPX " + s.Get("RaceLogic.instance.player.transform.position.x");
-                o += (string)s.Call("RaceLogic", "EndGame");
-                o += (string)s.Call("RaceLogic", "ShowEndGame");
-                o += s.Run("frames 200", "show _resultPanel", "show");
-                File.WriteAllText("/tmp/madday/gx-gui/scratch.txt", o);
+                s.Set("Progress.statistics.days", 2);
+                s.Run("load Trip", "frames 150");
+                Assert.Equal("PreRace", s.Get("Game.currentState").ToString());
+                Assert.Equal(1, Int(s, "Progress.game.boostRepair"));
+                Assert.Equal(1, Int(s, "Progress.game.boostBerserk"));
+                Assert.Equal(1, Int(s, "Progress.game.boostRevive"));
+                Assert.True(Shown(s, "TutorialBoosters/window"));
+                Assert.False(Shown(s, "_goBtn"));
+                s.Run("click _repairBtn", "click _repairBtn", "click _berserkBtn", "frames 2");
+                Assert.Equal("0", Text(s, "_repairText"));
+                Assert.Contains("_repairBtn [off]", s.Show("_boosterPanel"));
+                Assert.False(Shown(s, "TutorialBoosters"));
+                Assert.Equal(true, s.Get("Progress.tutorial.isBoostersShown"));
+                s.Run("click _goBtn", "frames 2");
+                Assert.Equal("Race", s.Get("Game.currentState").ToString());
+                Assert.False(Shown(s, "_boosterPanel"));
+                Assert.Equal(true, s.Get("RaceLogic.instance.car.IsBerserker"));
+            }
+        }
+
+        [Fact]
+        public void J29_LeaderboardTutorialAfterTheCount()
+        {
+            using (GameSession s = Race())
+            {
+                Cheat(s, "Die Car");
+                s.Run("frames 5");
+                Cheat(s, "Die Bob");
+                Until(s, "_resultPanel", 90);
+                Assert.False(Shown(s, "TutorialFBLeaderboard/window"));
+                Until(s, "TutorialFBLeaderboard/window", 250);
+                Assert.NotEqual("", Text(s, "_totalText"));
+                s.Run("click TutorialFBLeaderboard/window/btnClose");
+                Assert.False(Shown(s, "TutorialFBLeaderboard/window"));
+                Assert.Equal(true, s.Get("Progress.tutorial.isLeaderboardShown"));
+            }
+        }
+
+        [Fact]
+        public void J30_LeaderboardAndAvatarsFromFacebookFriends()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "madday-fb-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file, "<facebook><friend id=\"101\" name=\"ANNA\" score=\"400\"/><friend id=\"102\" name=\"BORIS\" score=\"3000\"/>"
+                + "<friend id=\"103\" name=\"CARLA\" score=\"5000\"/></facebook>");
+            try
+            {
+                using (GameSession s = new GameSession("Trip", null, new Dictionary<string, string> { { "MADDAY_FACEBOOK", file } }))
+                {
+                    s.Set("Progress.tutorial.isRaceShown", true);
+                    s.Call("Lorvizo.Social.FBLeaderboard", "LogIn");
+                    s.Run("load Trip");
+                    Until(s, "FBPlayerAvatar(Clone)", 600);
+                    float avatarX = X(s, "FBPlayerAvatar(Clone)");
+                    Assert.InRange(avatarX, 400f, 460f);
+                    s.Run("frames 300");
+                    Cheat(s, "Die Car");
+                    s.Run("frames 5");
+                    Cheat(s, "Die Bob");
+                    s.Run("frames 250");
+                    string board = s.Show("Leaderboard/content");
+                    int carla = board.IndexOf("CARLA"), boris = board.IndexOf("BORIS"), you = board.IndexOf("YOU"), anna = board.IndexOf("ANNA");
+                    Assert.True(carla > 0 && carla < boris && boris < you && you < anna, board);
+                    Assert.Equal(3, Regex.Matches(board, "send_btn \\[button\\]").Count);
+                    Assert.False(Shown(s, "TutorialFBLeaderboard"));
+                    s.Run("click Leaderboard/content/Item(Clone)/send_btn");
+                    board = s.Show("Leaderboard/content");
+                    Assert.Equal(2, Regex.Matches(board, "send_btn \\[button\\]").Count);
+                    Assert.Equal(1, Regex.Matches(board, "send_enable").Count);
+                    Assert.Equal(false, s.FindType("Lorvizo.Social.FBMail").GetMethod("CanSendToUser").Invoke(null, new object[] { "103" }));
+                    Assert.Equal(3, Regex.Matches(s.Show("_tripResult/_friendsThumbs"), "\n  \\d").Count);
+                    Assert.Contains("posted \"I've reached", s.Run("click _shareBtn"));
+                }
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void HudRules_ProgressClampedCurrencySumReviveOnlyWhenAllowed()
+        {
+            using (GameSession s = Race())
+            {
+                object gui = s.Get("RaceLogic.instance.guiLogic");
+                foreach (float[] c in new[] { new[] { -50f, 0f }, new[] { 500f, 0.5f }, new[] { 1500f, 1f } })
+                {
+                    Invoke(gui, "SetGameProgressValue", c[0], 1000f);
+                    Assert.Equal(c[1], Fill(s, "_progressPanel/_progressFill"));
+                }
+                s.Set("Progress.statistics.distanceMaxReached", 250);
+                s.Run("load Trip", "frames 150");
+                Assert.True(Shown(s, "_progressPanel/_bestThumb"));
+
+                s.Set("RaceLogic.instance.collectedCoins", Int(s, "RaceLogic.instance.collectedCoins") + 7);
+                s.Set("RaceLogic.instance.enemyKilledCoins", Int(s, "RaceLogic.instance.enemyKilledCoins") + 30);
+                int sum = Int(s, "RaceLogic.instance.distanceCoins") + Int(s, "RaceLogic.instance.collectedCoins") + Int(s, "RaceLogic.instance.enemyKilledCoins");
+                Assert.Equal(sum, Int(s, "RaceLogic.instance.allCoins"));
+                Assert.Equal(sum.ToString(), Text(s, "_currencyText"));
+
+                object pos = s.Get("RaceLogic.instance.player.transform.position");
+                Invoke(gui = s.Get("RaceLogic.instance.guiLogic"), "SetCoin", s.FindType("UnityEngine.Vector2").GetMethod("op_Implicit", new[] { pos.GetType() }).Invoke(null, new[] { pos }));
+                s.Run("frames 1");
+                Assert.True(Shown(s, "GUIView/_candyMark"));
+                Assert.InRange(X(s, "GUIView/_candyMark"), 0f, 1280f);
+                s.Run("frames 30");
+                Assert.False(Shown(s, "GUIView/_candyMark"));
+
+                Cheat(s, "Die Car");
+                s.Run("frames 2");
+                Assert.False(Shown(s, "_revivePanel"));
+                gui = s.Get("RaceLogic.instance.guiLogic");
+                Invoke(gui, "SetReviveMenu", 12);
+                Assert.Equal("12", Text(s, "_revivePanel/_revivePriceText"));
+                s.Run("click _revivePanel/_reviveBuyBtn");
+                Assert.Equal(0, Int(s, "RaceLogic.instance.collectedCoins"));
+                Assert.Equal(true, s.Get("RaceLogic.instance.player.IsRevived"));
+                Assert.False(Shown(s, "_revivePanel"));
+                s.Call("RaceLogic", "BuyRevive");
+                s.Set("Progress.game.boostRevive", 1);
+                Invoke(gui, "SetReviveMenu", 0);
+                Assert.True(Shown(s, "_revivePanel/_reviveBtn"));
+                Assert.False(Shown(s, "_revivePanel/_reviveBuyBtn"));
+                s.Set("Progress.game.boostRevive", 0);
+                Invoke(gui, "SetReviveMenu", 0);
+                Assert.False(Shown(s, "_revivePanel"));
             }
         }
     }

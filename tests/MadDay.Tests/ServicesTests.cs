@@ -8,22 +8,26 @@ using Xunit;
 namespace MadDay.Tests
 {
     /// <summary>Jobs J5, J6, J7, J17 (restore, Facebook, Game Center, mail and friends) and the service rules they rest on.</summary>
-    public class ServicesTests
+    public class ServicesTests : IDisposable
     {
+        string facebookFile;
+
+        public void Dispose() { if (facebookFile != null) File.Delete(facebookFile); }
+
         // ANNA sent a gift, BOB asks for one, CARL has sent nothing
         const string Friends = "<facebook><friend id=\"101\" name=\"ANNA\" score=\"1200\"><request type=\"Send\"/></friend>"
             + "<friend id=\"102\" name=\"BOB\" score=\"800\"><request type=\"AskFor\"/></friend>"
             + "<friend id=\"103\" name=\"CARL\" score=\"300\"/></facebook>";
 
         // The game from StartUp to the menu; facebook: the friends file's text (none: no file), offline: MADDAY_OFFLINE.
-        static GameSession Start(string facebook = null, bool offline = false)
+        GameSession Start(string facebook = null, bool offline = false)
         {
             Dictionary<string, string> env = new Dictionary<string, string>();
             if (facebook != null)
             {
-                string path = Path.Combine(Path.GetTempPath(), "madday-fb-" + Guid.NewGuid().ToString("N") + ".xml");
-                File.WriteAllText(path, facebook);
-                env["MADDAY_FACEBOOK"] = path;
+                facebookFile = Path.Combine(Path.GetTempPath(), "madday-fb-" + Guid.NewGuid().ToString("N") + ".xml");
+                File.WriteAllText(facebookFile, facebook);
+                env["MADDAY_FACEBOOK"] = facebookFile;
             }
             if (offline) env["MADDAY_OFFLINE"] = "1";
             GameSession s = new GameSession("StartUp", null, env);
@@ -77,6 +81,23 @@ namespace MadDay.Tests
         }
 
         [Fact]
+        public void J6_ShareFromTheRaceResultPostsTheBestDistance()
+        {
+            using (GameSession s = Start())
+            {
+                s.Set("Progress.tutorial.isRaceShown", true);
+                s.Set("Progress.statistics.distanceMaxReached", 1234);
+                s.Run("load Trip", "frames 300");
+                s.Call("MadDayCheats", "CreateCheats");
+                s.Run("click Die Car", "frames 30");
+                s.Call("MadDayCheats", "CreateCheats");
+                s.Run("click Die Bob", "frames 200");
+                int best = Convert.ToInt32(s.Get("Progress.statistics.distanceMaxReached"));
+                Assert.Contains("Facebook: posted \"I've reached " + best + " meters of distance playing #MadDay\"", s.Run("click _shareBtn"));
+            }
+        }
+
+        [Fact]
         public void J6_OfflineLogInFailsWithTheConnectionDialog()
         {
             using (GameSession s = Start(Friends, true))
@@ -116,7 +137,7 @@ namespace MadDay.Tests
         }
 
         // Menu: log in, then the garage (comics already seen).
-        static GameSession Garage()
+        GameSession Garage()
         {
             GameSession s = Start(Friends);
             s.Run("click _menuFacebookBtn", "frames 2");

@@ -89,7 +89,7 @@ public class RaceLogic : MonoBehaviour
         }
         set
         {
-            _allCoins = distanceCoins + enemyKilledCoins + collectedCoins;
+            _allCoins = value;
 
             p_instance.guiLogic.SetCurrencyValue(_allCoins);
         }

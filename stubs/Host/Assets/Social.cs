@@ -9,7 +9,10 @@ namespace MadDay.Host
         [Asset("FBPlayerAvatar")]
         static Object Build(string name)
         {
-            return Wiring.Object<FBGameAvatar>(name).gameObject;
+            FBGameAvatar avatar = new GameObject(name).AddComponent<FBGameAvatar>();
+            avatar.tex_frame = new Texture2D(64, 64) { name = "tex_frame" };
+            avatar.tex_default = new Texture2D(64, 64) { name = "tex_default" };
+            return avatar.gameObject;
         }
     }
 }

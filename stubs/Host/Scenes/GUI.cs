@@ -31,7 +31,11 @@ namespace MadDay.Host
             Get<RectTransform>(view, "_bestThumb").gameObject.SetActive(false);
             Get<GameObject>(view, "_playerIcon").SetActive(false);
             foreach (string mark in new[] { "_candyMark", "_berserkMark", "_refreshMark", "_rocketsMark" })
-                Get<Animation>(view, mark).gameObject.SetActive(false);
+            {
+                Animation anim = Get<Animation>(view, mark);
+                anim.clip = new AnimationClip { name = "Pickup" };
+                anim.gameObject.SetActive(false);
+            }
             Label(Get<Button>(view, "_pauseBtn"), "II");
 
             GameObject boosterPanel = Get<GameObject>(view, "_boosterPanel");

@@ -23,18 +23,16 @@ public class Car2DEngineModuleBase : Car2DModuleBase
         }
     }
 
-    // speeds the bodies up by Torque per second up to MaxSpeed; while braking they are held
+    // as a wheel motor: brings the bodies' speed to MaxSpeed in the direction by Torque per second; while braking they are held
     public void Accelerate(float direction)
     {
+        if (bodies.Count == 0 || (!moduleEnabled && !isBreak))
+            return;
+
+        float speed = bodies[0].velocity.x;
+        speed = isBreak ? 0 : speed + Mathf.Clamp(MaxSpeed * direction - speed, -Torque * Time.deltaTime, Torque * Time.deltaTime);
         for (int i = 0; i < bodies.Count; i++)
-        {
-            Vector2 velocity = bodies[i].velocity;
-            if (isBreak)
-                velocity.x = 0;
-            else if (moduleEnabled && velocity.x < MaxSpeed * direction)
-                velocity.x = Mathf.Min(velocity.x + Torque * direction * Time.deltaTime, MaxSpeed * direction);
-            bodies[i].velocity = velocity;
-        }
+            bodies[i].velocity = new Vector2(speed, bodies[i].velocity.y);
     }
 
     public void Break(bool isBreak)
