@@ -88,7 +88,7 @@ namespace MadDay.Host
         {
             if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
             {
-                UnityEngine.Object art = type == typeof(Texture) ? new Texture2D(64, 64) : (UnityEngine.Object)Activator.CreateInstance(type);
+                UnityEngine.Object art = typeof(Texture).IsAssignableFrom(type) ? new Texture2D(64, 64) : (UnityEngine.Object)Activator.CreateInstance(type);
                 art.name = name;
                 return art;
             }

@@ -70,6 +70,14 @@ namespace UnityEngine
                 return null;
             }
         }
+
+        // Orthographic projection: the camera's view (2 * orthographicSize high, aspect wide) onto the screen's pixels.
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 d = position - transform.position;
+            return new Vector3((d.x / (2f * orthographicSize * aspect) + 0.5f) * Screen.width,
+                (d.y / (2f * orthographicSize) + 0.5f) * Screen.height, d.z);
+        }
     }
 
     public sealed partial class AudioSource : Behaviour
@@ -92,6 +100,7 @@ namespace UnityEngine
     {
         public Keyframe[] keys = new Keyframe[0];
 
+        public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         // Straight lines between the keys; an empty curve is 0.

@@ -63,10 +63,16 @@ namespace UnityEngine
         }
     }
 
+    public sealed partial class PhysicsMaterial2D : Object
+    {
+        public float friction = 0.4f;
+    }
+
     public abstract partial class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
 
         public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
 
@@ -144,6 +150,9 @@ namespace UnityEngine
     // A collider's outline in world space: a circle, or points joined in order (closed for boxes and polygons).
     internal sealed class Shape
     {
+        // Colliders this close count as touching, as Physics2D.defaultContactOffset.
+        const float ContactOffset = 0.01f;
+
         internal Vector2 center;
         internal float radius;
         internal Vector2[] points;
@@ -206,14 +215,15 @@ namespace UnityEngine
 
         internal static bool Overlap(Shape a, Shape b)
         {
-            if (a.max.x < b.min.x || b.max.x < a.min.x || a.max.y < b.min.y || b.max.y < a.min.y) return false;
-            if (a.IsCircle && b.IsCircle) return (a.center - b.center).magnitude <= a.radius + b.radius;
+            float e = ContactOffset;
+            if (a.max.x + e < b.min.x || b.max.x + e < a.min.x || a.max.y + e < b.min.y || b.max.y + e < a.min.y) return false;
+            if (a.IsCircle && b.IsCircle) return (a.center - b.center).magnitude <= a.radius + b.radius + ContactOffset;
             if (b.IsCircle) { Shape t = a; a = b; b = t; }
             if (a.IsCircle)
             {
                 if (b.Contains(a.center)) return true;
                 foreach (KeyValuePair<Vector2, Vector2> s in b.Segments())
-                    if (SegmentDistance(a.center, s.Key, s.Value) <= a.radius) return true;
+                    if (SegmentDistance(a.center, s.Key, s.Value) <= a.radius + ContactOffset) return true;
                 return false;
             }
             foreach (KeyValuePair<Vector2, Vector2> s in a.Segments())

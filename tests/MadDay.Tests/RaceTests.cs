@@ -149,7 +149,7 @@ namespace MadDay.Tests
                 // the house: out at its door, in at the next, then the keys
                 DriveTo(s, 637f);
                 s.Run("frames 6");
-                Assert.False((bool)s.Get("RaceLogic.instance.player.IsInCar"), "car " + CarX(s) + " player " + F(s, "RaceLogic.instance.player.transform.position.x"));
+                Assert.False((bool)s.Get("RaceLogic.instance.player.IsInCar"));
                 Assert.False((bool)s.Get("RaceLogic.instance.car.Enabled"));
                 s.Run("frames 30");
                 Assert.True((bool)s.Get("RaceLogic.instance.player.IsInCar"));

@@ -65,7 +65,7 @@ public class Car2DWeaponModuleBase : Car2DModuleBase
     {
         projectile.position = position;
         Rigidbody2D body = projectile.GetComponent<Rigidbody2D>();
-        if (body != null && impulse != Vector2.zero)
+        if (body != null)
             body.AddForce(impulse, ForceMode2D.Impulse);
 
         _barrel.Value = Mathf.Max(0, _barrel.Value - 1);

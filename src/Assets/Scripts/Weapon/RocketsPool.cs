@@ -33,7 +33,7 @@ public class RocketsPool : MonoBehaviour
         }
     }
 
-    public int startCount = 3;
+    const int StartCount = 3;
 
     Dictionary<string, Settings> settings = new Dictionary<string, Settings>();
     Dictionary<string, List<IItemBase>> items = new Dictionary<string, List<IItemBase>>();
@@ -49,8 +49,9 @@ public class RocketsPool : MonoBehaviour
         foreach (string key in settings.Keys)
         {
             List<IItemBase> list = Items(key);
-            while (list.Count < startCount)
-                list.Add(Create(settings[key]));
+            IItemBase item;
+            while (list.Count < StartCount && (item = Create(settings[key])) != null)
+                list.Add(item);
         }
     }
 
