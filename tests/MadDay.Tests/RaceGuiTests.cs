@@ -128,6 +128,8 @@ namespace MadDay.Tests
                 Assert.True(Fill(s, "_tripResult/_distanceFill") > 0f);
                 s.Run("click _resultPanel/_fuelBtn", "frames 2");
                 Assert.True(Shown(s, "GetCoinsAndFuelCanvas/GetCoinsAndFuelView/_mainPanel/_fuelContent"));
+                s.Run("key Escape", "frames 2");
+                Assert.True(Shown(s, "GarageView"));
             }
         }
 

@@ -2,7 +2,7 @@
 // preloader's Text; LevelGenerator with the camera, the level read from the game's level data (Levels/Trip.xml)
 // and the EnemyHolder (a static, a flying and a moving enemy, each with its EnemyGun, and the main boss with its
 // four steps and its shield, all inactive until the generator places them); RaceLogic (off until the race
-// starts, as in the scene) with its GUILogic. The level starts a little under the car so that the car drops onto it.
+// starts, as in the scene) with its GUILogic; QuitGame (Escape). The level starts a little under the car so that the car drops onto it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,6 +56,7 @@ namespace MadDay.Host
             RaceLogic race = logic.AddComponent<RaceLogic>();
             race.guiLogic = logic.AddComponent<GUILogic>();
             race.enabled = false;
+            Wiring.Object<QuitGame>("QuitGame");
         }
 
         static TripLevel Read()
