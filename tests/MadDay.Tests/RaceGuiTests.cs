@@ -320,7 +320,7 @@ namespace MadDay.Tests
                     s.Run("click Leaderboard/content/Item(Clone)/send_btn");
                     board = s.Show("Leaderboard/content");
                     Assert.Equal(2, Regex.Matches(board, "send_btn \\[button\\]").Count);
-                    Assert.Equal(1, Regex.Matches(board, "send_enable").Count);
+                    Assert.Single(Regex.Matches(board, "send_enable"));
                     Assert.Equal(false, s.FindType("Lorvizo.Social.FBMail").GetMethod("CanSendToUser").Invoke(null, new object[] { "103" }));
                     Assert.Equal(3, Regex.Matches(s.Show("_tripResult/_friendsThumbs"), "\n  \\d").Count);
                     Assert.Contains("posted \"I've reached", s.Run("click _shareBtn"));
