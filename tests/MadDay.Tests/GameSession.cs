@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +17,7 @@ namespace MadDay.Tests
     /// </summary>
     public sealed class GameSession : IDisposable
     {
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         readonly AssemblyLoadContext context;
         readonly object host;
         readonly MethodInfo execute;
@@ -52,6 +54,58 @@ namespace MadDay.Tests
         }
 
         public string Show(string path = "") { return Run("show " + path); }
+
+        public bool Shown(string path) { return !Show(path).StartsWith("not found"); }
+
+        /// <summary>The text of the Text at path, as `show` prints it.</summary>
+        public string Text(string path)
+        {
+            Match m = Regex.Match(Show(path), "^\\S+ \"(.*)\"");
+            Assert.True(m.Success, "no text at " + path);
+            return m.Groups[1].Value;
+        }
+
+        /// <summary>The GameObject at path, as the host's click and show find it.</summary>
+        public object Find(string path) { return FindType("MadDay.Host.GameHost").GetMethod("Find").Invoke(null, new object[] { path }); }
+
+        public object Component(string path, string type)
+        {
+            object go = Find(path);
+            Assert.NotNull(go);
+            return go.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(go, new object[] { FindType(type) });
+        }
+
+        /// <summary>A member path such as "transform.position.x" from an object of the game.</summary>
+        public static object Member(object o, string path)
+        {
+            foreach (string name in path.Split('.'))
+            {
+                object next = null;
+                bool found = false;
+                for (Type t = o.GetType(); t != null && !found; t = t.BaseType)
+                {
+                    FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+                    PropertyInfo p = f == null ? t.GetProperty(name, All | BindingFlags.DeclaredOnly) : null;
+                    if (f != null) { next = f.GetValue(o); found = true; }
+                    else if (p != null) { next = p.GetValue(o); found = true; }
+                }
+                if (!found) throw new MissingMemberException(o.GetType().Name, name);
+                o = next;
+            }
+            return o;
+        }
+
+        /// <summary>Calls a method of an object of the game (the overload whose parameters take the arguments).</summary>
+        public static object Invoke(object target, string method, params object[] args)
+        {
+            foreach (MethodInfo m in target.GetType().GetMethods(All))
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                if (m.Name == method && ps.Length == args.Length && Array.TrueForAll(ps, p => args[p.Position] == null || p.ParameterType.IsInstanceOfType(args[p.Position])))
+                    return m.Invoke(target, args);
+            }
+            throw new MissingMethodException(target.GetType().Name, method);
+        }
 
         /// <summary>Whether the host stopped (quit, or the game called Application.Quit).</summary>
         public bool Stopped { get { return (bool)host.GetType().GetProperty("Stopped").GetValue(host); } }

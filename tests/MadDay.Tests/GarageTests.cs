@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Reflection;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace MadDay.Tests
@@ -9,7 +7,6 @@ namespace MadDay.Tests
     /// <summary>Jobs J11-J16, J18, J19 (garage, shops, coins and fuel, go, fortune wheel, free candy) and their rules.</summary>
     public class GarageTests
     {
-        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         static readonly string[] Upgrades = { "gun", "armor", "launcher", "recharger", "ram" };
         static readonly string[] Kinds = { "hats", "jackets", "straps", "pants", "shoes" };
         static readonly string[] ShopKinds = { "hat", "jacket", "strap", "pants", "shoes" };
@@ -24,51 +21,18 @@ namespace MadDay.Tests
             return s;
         }
 
-        static string Text(GameSession s, string path)
-        {
-            Match m = Regex.Match(s.Show(path), "^\\S+ \"(.*)\"");
-            Assert.True(m.Success, "no text at " + path);
-            return m.Groups[1].Value;
-        }
-
         static int Int(GameSession s, string path) { return Convert.ToInt32(s.Get(path)); }
-
-        static bool Shown(GameSession s, string path) { return !s.Show(path).StartsWith("not found"); }
-
-        static object Find(GameSession s, string path)
-        {
-            return s.FindType("MadDay.Host.GameHost").GetMethod("Find").Invoke(null, new object[] { path });
-        }
-
-        static object Component(GameSession s, string path, string type)
-        {
-            object go = Find(s, path);
-            Assert.NotNull(go);
-            return go.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(go, new object[] { s.FindType(type) });
-        }
-
-        static object Field(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
-                if (f != null) return f.GetValue(o);
-                PropertyInfo p = t.GetProperty(name, All | BindingFlags.DeclaredOnly);
-                if (p != null) return p.GetValue(o);
-            }
-            throw new MissingMemberException(o.GetType().Name, name);
-        }
 
         static int[] Prices(GameSession s, string kind)
         {
             object data = s.FindType("GarageLogic").GetMethod("GetShopData").Invoke(null, null);
-            return (int[])Field(data, kind);
+            return (int[])GameSession.Member(data, kind);
         }
 
         // The level a Car2DAnimatorSkiner shows for a layer.
         static int Skin(GameSession s, string path, string layer)
         {
-            IDictionary progres = (IDictionary)Field(Component(s, path, "Car2DAnimatorSkiner"), "progres");
+            IDictionary progres = (IDictionary)GameSession.Member(s.Component(path, "Car2DAnimatorSkiner"), "progres");
             return (int)progres[layer];
         }
 
@@ -77,15 +41,15 @@ namespace MadDay.Tests
         {
             using (GameSession s = Garage("Progress.game.currency", 1234, "Progress.game.candy", 2, "Progress.cars[0].armorActLev", 2))
             {
-                Assert.Equal("1234", Text(s, "GarageView/_currencyText"));
-                Assert.Equal(Int(s, "Progress.gameEnergy.fuel").ToString(), Text(s, "GarageView/_fuelText"));
-                Assert.Equal("2", Text(s, "GarageView/CandiesPanel/_candiesText"));
-                Assert.False(Shown(s, "GarageLogic/_preloader"));
-                Assert.True(Shown(s, "CarSpawnPoint/Car_0(Clone)"));
+                Assert.Equal("1234", s.Text("GarageView/_currencyText"));
+                Assert.Equal(Int(s, "Progress.gameEnergy.fuel").ToString(), s.Text("GarageView/_fuelText"));
+                Assert.Equal("2", s.Text("GarageView/CandiesPanel/_candiesText"));
+                Assert.False(s.Shown("GarageLogic/_preloader"));
+                Assert.True(s.Shown("CarSpawnPoint/Car_0(Clone)"));
                 Assert.Equal(2, Skin(s, "Car_0(Clone)", "HullUpgrades"));
-                Assert.True(Shown(s, "Car_0(Clone)/HullUpgrades/2"));
+                Assert.True(s.Shown("Car_0(Clone)/HullUpgrades/2"));
                 s.Run("click _backButton");
-                Assert.False(Shown(s, "GarageView"));
+                Assert.False(s.Shown("GarageView"));
                 Assert.Equal("Menu", s.Get("Game.CurrentScene").ToString());
             }
         }
@@ -103,11 +67,11 @@ namespace MadDay.Tests
                         int coins = Int(s, "Progress.game.currency");
                         s.Run("click _" + u + "Btn");
                         Assert.Equal(coins - prices[level], Int(s, "Progress.game.currency"));
-                        Assert.Equal(level < 4 ? prices[level + 1].ToString() : "MAXIMUM", Text(s, "_" + u + "PriceText"));
-                        object star = Component(s, "_" + u + "ProgressList/" + (level + 1), "UnityEngine.UI.Image");
-                        Assert.Equal("_goldStarImage", Field(Field(star, "sprite"), "name"));
+                        Assert.Equal(level < 4 ? prices[level + 1].ToString() : "MAXIMUM", s.Text("_" + u + "PriceText"));
+                        object star = s.Component("_" + u + "ProgressList/" + (level + 1), "UnityEngine.UI.Image");
+                        Assert.Equal("_goldStarImage", GameSession.Member(GameSession.Member(star, "sprite"), "name"));
                     }
-                    Assert.False(Shown(s, "_upgPanel/_" + u + "Btn"));
+                    Assert.False(s.Shown("_upgPanel/_" + u + "Btn"));
                 }
                 Assert.Equal(5, Skin(s, "Bob", "GunUpgrades"));
                 Assert.Equal(5, Skin(s, "Car_0(Clone)", "RamUpgrades"));
@@ -119,7 +83,7 @@ namespace MadDay.Tests
                 s.Run("click _showUpgradeBtns/3", "frames 40");
                 Assert.Equal(0, Skin(s, "Car_0(Clone)", "HullUpgrades"));
                 s.Run("click _armorBtn", "frames 3");
-                Assert.True(Shown(s, "GetCoinsAndFuelCanvas/GetCoinsAndFuelView/_mainPanel/_currencyContent"));
+                Assert.True(s.Shown("GetCoinsAndFuelCanvas/GetCoinsAndFuelView/_mainPanel/_currencyContent"));
             }
         }
 
@@ -135,14 +99,14 @@ namespace MadDay.Tests
                     string btn = "_" + Kinds[k] + "Btns/2";
                     s.Run("click " + btn);
                     Assert.Equal(coins - price, Int(s, "Progress.game.currency"));
-                    Assert.Equal("BOUGHT", Text(s, "_" + Kinds[k] + "Prices/2"));
-                    Assert.Equal("UNEQUIP", Text(s, btn + "/Text"));
+                    Assert.Equal("BOUGHT", s.Text("_" + Kinds[k] + "Prices/2"));
+                    Assert.Equal("UNEQUIP", s.Text(btn + "/Text"));
                     Assert.Equal(2, Skin(s, "Bob", BobLayers[k]));
                     s.Run("click " + btn);
-                    Assert.Equal("EQUIP", Text(s, btn + "/Text"));
+                    Assert.Equal("EQUIP", s.Text(btn + "/Text"));
                     Assert.Equal(0, Skin(s, "Bob", BobLayers[k]));
                     s.Run("click " + btn);
-                    Assert.Equal("UNEQUIP", Text(s, btn + "/Text"));
+                    Assert.Equal("UNEQUIP", s.Text(btn + "/Text"));
                     Assert.Equal(coins - price, Int(s, "Progress.game.currency"));
                     s.Run("click _show" + char.ToUpper(Kinds[k][0]) + Kinds[k].Substring(1) + "Btns/4");
                     Assert.Equal(4, Skin(s, "Bob", BobLayers[k]));
@@ -151,7 +115,7 @@ namespace MadDay.Tests
                 s.Run("click _shoesBtns/5", "frames 3");
                 Assert.Equal(10, Int(s, "Progress.game.currency"));
                 Assert.False((bool)s.Get("Progress.Player.bougthShoes[4]"));
-                Assert.True(Shown(s, "GetCoinsAndFuelView/_mainPanel/_currencyContent"));
+                Assert.True(s.Shown("GetCoinsAndFuelView/_mainPanel/_currencyContent"));
             }
         }
 
@@ -165,30 +129,30 @@ namespace MadDay.Tests
                 Assert.Contains("not paid", s.Run("click _buyItemsBtns/4"));
                 Assert.Equal(0, Int(s, "Progress.game.activeCar"));
                 Assert.False((bool)s.Get("Progress.premium.boughtItems[0]"));
-                Assert.Equal("BUY", Text(s, "_buyItemsBtns/1/Text"));
+                Assert.Equal("BUY", s.Text("_buyItemsBtns/1/Text"));
 
                 s.Call("Lorvizo.InAppPurchases.InAppManager", "ApproveNextPurchase");
                 s.Run("click _buyItemsBtns/1", "frames 5");
                 Assert.True((bool)s.Get("Progress.premium.boughtItems[0]"));
                 Assert.Equal(1, Int(s, "Progress.game.activeCar"));
-                Assert.Equal("BOUGHT", Text(s, "_prices/1"));
+                Assert.Equal("BOUGHT", s.Text("_prices/1"));
                 s.Run("click _buyItemsBtns/1", "frames 5");
                 Assert.Equal(0, Int(s, "Progress.game.activeCar"));
-                Assert.Equal("EQUIP", Text(s, "_buyItemsBtns/1/Text"));
-                Assert.True(Shown(s, "CarSpawnPoint/Car_0(Clone)"));
+                Assert.Equal("EQUIP", s.Text("_buyItemsBtns/1/Text"));
+                Assert.True(s.Shown("CarSpawnPoint/Car_0(Clone)"));
                 s.Run("click _buyItemsBtns/1", "frames 5");
                 Assert.Equal(1, Int(s, "Progress.game.activeCar"));
-                Assert.Equal("UNEQUIP", Text(s, "_buyItemsBtns/1/Text"));
-                Assert.True(Shown(s, "CarSpawnPoint/Car_1(Clone)"));
-                Assert.False(Shown(s, "CarSpawnPoint/Car_0(Clone)"));
+                Assert.Equal("UNEQUIP", s.Text("_buyItemsBtns/1/Text"));
+                Assert.True(s.Shown("CarSpawnPoint/Car_1(Clone)"));
+                Assert.False(s.Shown("CarSpawnPoint/Car_0(Clone)"));
 
                 s.Call("Lorvizo.InAppPurchases.InAppManager", "ApproveNextPurchase");
                 s.Run("click _buyItemsBtns/4", "frames 5");
                 Assert.True((bool)s.Get("Progress.premium.superGunEquiped"));
-                Assert.Equal("UNEQUIP", Text(s, "_buyItemsBtns/4/Text"));
+                Assert.Equal("UNEQUIP", s.Text("_buyItemsBtns/4/Text"));
                 s.Run("click _buyItemsBtns/4", "frames 5");
                 Assert.False((bool)s.Get("Progress.premium.superGunEquiped"));
-                Assert.Equal("EQUIP", Text(s, "_buyItemsBtns/4/Text"));
+                Assert.Equal("EQUIP", s.Text("_buyItemsBtns/4/Text"));
                 s.Run("click _buyItemsBtns/4", "frames 5");
                 Assert.True((bool)s.Get("Progress.premium.superGunEquiped"));
                 Assert.Equal(6, Skin(s, "Bob", "GunUpgrades"));
@@ -201,22 +165,22 @@ namespace MadDay.Tests
             using (GameSession s = Garage("Progress.game.currency", 300, "Progress.gameEnergy.fuel", 20, "Progress.gameEnergy.lastTime", DateTime.Now))
             {
                 s.Run("click _addFuelButton", "frames 3");
-                Assert.True(Shown(s, "_mainPanel/_fuelContent"));
-                Assert.Equal("25", Text(s, "_fuelValues/2"));
-                Assert.Equal("225", Text(s, "_fuelPrices/2"));
-                Assert.Matches("^0[23]:[0-5][0-9]$", Text(s, "_fuelTimerBtn/Text"));
+                Assert.True(s.Shown("_mainPanel/_fuelContent"));
+                Assert.Equal("25", s.Text("_fuelValues/2"));
+                Assert.Equal("225", s.Text("_fuelPrices/2"));
+                Assert.Matches("^0[23]:[0-5][0-9]$", s.Text("_fuelTimerBtn/Text"));
                 s.Set("Progress.gameEnergy.lastTime", DateTime.Now.AddSeconds(-100));
                 s.Run("frames 1");
-                Assert.Matches("^01:[12][0-9]$", Text(s, "_fuelTimerBtn/Text"));
+                Assert.Matches("^01:[12][0-9]$", s.Text("_fuelTimerBtn/Text"));
 
                 s.Run("click _fuelBtns/2");
                 Assert.Equal(45, Int(s, "Progress.gameEnergy.fuel"));
                 Assert.Equal(75, Int(s, "Progress.game.currency"));
-                Assert.Equal("45", Text(s, "GarageView/_fuelText"));
+                Assert.Equal("45", s.Text("GarageView/_fuelText"));
                 s.Run("click _fuelBtns/3", "frames 1");
                 Assert.Equal(75, Int(s, "Progress.game.currency"));
-                Assert.True(Shown(s, "_mainPanel/_currencyContent"));
-                Assert.False(Shown(s, "_mainPanel/_fuelContent"));
+                Assert.True(s.Shown("_mainPanel/_currencyContent"));
+                Assert.False(s.Shown("_mainPanel/_fuelContent"));
 
                 Assert.Contains("coinspack0 not paid", s.Run("click _currencyBtns/1"));
                 Assert.Equal(75, Int(s, "Progress.game.currency"));
@@ -224,7 +188,7 @@ namespace MadDay.Tests
                 Assert.Contains("unlimitedfuel not paid", s.Run("click _fuelBtns/5"));
                 Assert.False((bool)s.Get("Progress.gameEnergy.isInfinite"));
                 s.Run("click _closeBtn", "frames 1");
-                Assert.False(Shown(s, "GetCoinsAndFuelCanvas"));
+                Assert.False(s.Shown("GetCoinsAndFuelCanvas"));
             }
         }
 
@@ -237,7 +201,7 @@ namespace MadDay.Tests
                 Assert.Equal(45, Int(s, "Progress.gameEnergy.fuel"));
                 Assert.Equal(1, Int(s, "Progress.statistics.days"));
                 Assert.Equal("Trip", s.Get("Game.CurrentScene").ToString());
-                Assert.False(Shown(s, "GarageView"));
+                Assert.False(s.Shown("GarageView"));
             }
             using (GameSession s = Garage("Progress.game.tripIsEnded", true))
             {
@@ -248,13 +212,13 @@ namespace MadDay.Tests
             {
                 s.Run("click _goButton", "frames 1");
                 Assert.Equal(2, Int(s, "Progress.gameEnergy.fuel"));
-                Assert.True(Shown(s, "DialogWindowView/_panelNoFuel"));
+                Assert.True(s.Shown("DialogWindowView/_panelNoFuel"));
                 s.Run("click _pNoFuelBtnClose");
-                Assert.False(Shown(s, "DialogWindowView/_panelNoFuel"));
+                Assert.False(s.Shown("DialogWindowView/_panelNoFuel"));
                 s.Run("click _goButton", "frames 1", "click _pNoFuelBtnGetFuel", "frames 2");
-                Assert.True(Shown(s, "GetCoinsAndFuelView/_mainPanel/_fuelContent"));
+                Assert.True(s.Shown("GetCoinsAndFuelView/_mainPanel/_fuelContent"));
                 s.Run("click _closeBtn", "click _goButton", "frames 1", "click _pNoFuelBtnAsk", "frames 2");
-                Assert.True(Shown(s, "DialogWindowView/_panelAskForFuel"));
+                Assert.True(s.Shown("DialogWindowView/_panelAskForFuel"));
             }
         }
 
@@ -264,7 +228,7 @@ namespace MadDay.Tests
             using (GameSession s = Garage("Progress.game.candy", 2))
             {
                 s.Run("click _btnFortune", "frames 2");
-                Assert.Equal("2", Text(s, "FortuneView/txtCandies"));
+                Assert.Equal("2", s.Text("FortuneView/txtCandies"));
                 for (int spin = 0; spin < 2; spin++)
                 {
                     int[] before = Counters(s);
@@ -272,24 +236,24 @@ namespace MadDay.Tests
                     Assert.Equal(1 - spin, Int(s, "Progress.game.candy"));
                     Assert.Contains("btnSpin [off]", s.Show("FortuneView"));
                     s.Run("frames 250");
-                    object fortune = Component(s, "FortuneView", "Fortune");
-                    IList sectors = (IList)Field(fortune, "sectors");
-                    float z = (float)Field(Field(Field(fortune, "wheel"), "localEulerAngles"), "z");
+                    object fortune = s.Component("FortuneView", "Fortune");
+                    IList sectors = (IList)GameSession.Member(fortune, "sectors");
+                    float z = (float)GameSession.Member(GameSession.Member(GameSession.Member(fortune, "wheel"), "localEulerAngles"), "z");
                     int index = (int)Math.Round((360f - z) % 360f / (360f / sectors.Count)) % sectors.Count;
-                    int type = (int)Field(sectors[index], "sectorType");
+                    int type = (int)GameSession.Member(sectors[index], "sectorType");
                     int[] after = Counters(s);
                     for (int i = 0; i < 4; i++)
-                        Assert.Equal(before[i] + (i == type ? (int)Field(sectors[index], "amount") : 0), after[i]);
-                    Assert.Equal(after[0].ToString(), Text(s, "FortuneView/txtCoins"));
-                    Assert.Equal(after[1].ToString(), Text(s, "FortuneView/txtBerserk"));
-                    Assert.Equal(after[2].ToString(), Text(s, "FortuneView/txtRepair"));
-                    Assert.Equal(after[3].ToString(), Text(s, "FortuneView/txtRevive"));
+                        Assert.Equal(before[i] + (i == type ? (int)GameSession.Member(sectors[index], "amount") : 0), after[i]);
+                    Assert.Equal(after[0].ToString(), s.Text("FortuneView/txtCoins"));
+                    Assert.Equal(after[1].ToString(), s.Text("FortuneView/txtBerserk"));
+                    Assert.Equal(after[2].ToString(), s.Text("FortuneView/txtRepair"));
+                    Assert.Equal(after[3].ToString(), s.Text("FortuneView/txtRevive"));
                     Assert.Contains("btnSpin [button]", s.Show("FortuneView"));
                 }
                 s.Run("click btnSpin", "frames 2");
-                Assert.True(Shown(s, "FreeCandyView/_mainPanel"));
+                Assert.True(s.Shown("FreeCandyView/_mainPanel"));
                 s.Run("click btnClose");
-                Assert.False(Shown(s, "GarageView/CandiesPanel"));
+                Assert.False(s.Shown("GarageView/CandiesPanel"));
             }
         }
 
@@ -306,19 +270,19 @@ namespace MadDay.Tests
             {
                 s.Run("click _btnFortune", "frames 2", "click btnSpin", "frames 2");
                 s.Run("click _videoBtn");
-                Assert.True(Shown(s, "FreeCandyView/_noVideoPanel"));
+                Assert.True(s.Shown("FreeCandyView/_noVideoPanel"));
                 s.Run("click _closeNoVideoBtn");
-                Assert.False(Shown(s, "FreeCandyView/_noVideoPanel"));
+                Assert.False(s.Shown("FreeCandyView/_noVideoPanel"));
                 s.Run("frames 10");
                 s.Call("Lorvizo.Ads.AdsManager", "CacheRewardedVideo");
                 s.Run("click _videoBtn");
                 Assert.Equal(1, Int(s, "Progress.game.candy"));
                 Assert.False(string.IsNullOrEmpty((string)s.Get("Progress.game.lastVideoWatchedTime")));
-                Assert.Equal("1", Text(s, "FortuneView/txtCandies"));
+                Assert.Equal("1", s.Text("FortuneView/txtCandies"));
                 Assert.Matches("^_videoBtn \\[off\\]", s.Show("_videoBtn"));
-                Assert.Matches("^(03:00|02:59)$", Text(s, "_videoBtn/Text"));
+                Assert.Matches("^(03:00|02:59)$", s.Text("_videoBtn/Text"));
                 s.Run("click _closeCandyBtn");
-                Assert.False(Shown(s, "FreeCandyView/_mainPanel"));
+                Assert.False(s.Shown("FreeCandyView/_mainPanel"));
             }
         }
 
@@ -330,11 +294,11 @@ namespace MadDay.Tests
                     "Progress.cars[0].launcherActLev", level, "Progress.cars[0].rechargerActLev", level, "Progress.cars[0].ramActLev", level))
                     foreach (string u in Upgrades)
                     {
-                        Assert.Equal(level < 5 ? Prices(s, u)[level].ToString() : "MAXIMUM", Text(s, "_" + u + "PriceText"));
-                        Assert.Equal(level < 5, Shown(s, "_upgPanel/_" + u + "Btn"));
+                        Assert.Equal(level < 5 ? Prices(s, u)[level].ToString() : "MAXIMUM", s.Text("_" + u + "PriceText"));
+                        Assert.Equal(level < 5, s.Shown("_upgPanel/_" + u + "Btn"));
                     }
             using (GameSession s = Garage("Progress.cars[0].launcherActLev", 3))
-                Assert.Equal(Prices(s, "launcher")[3].ToString(), Text(s, "_launcherPriceText"));
+                Assert.Equal(Prices(s, "launcher")[3].ToString(), s.Text("_launcherPriceText"));
         }
 
         [Fact]
@@ -347,7 +311,7 @@ namespace MadDay.Tests
                     s.Set("Progress.game.currency", Prices(s, u)[0] - 1);
                     s.Run("click _" + u + "Btn", "frames 2");
                     Assert.Equal(Prices(s, u)[0] - 1, Int(s, "Progress.game.currency"));
-                    Assert.True(Shown(s, "GetCoinsAndFuelView/_mainPanel"));
+                    Assert.True(s.Shown("GetCoinsAndFuelView/_mainPanel"));
                     s.Run("click _closeBtn", "frames 1");
                 }
                 s.Set("Progress.game.currency", Prices(s, "hat")[0] - 1);
@@ -364,22 +328,22 @@ namespace MadDay.Tests
             using (GameSession s = new GameSession("Fortune"))
             {
                 s.Run("click btnSpin", "frames 2");
-                Assert.True(Shown(s, "FreeCandyView/_mainPanel"));
-                object fortune = Component(s, "FortuneView", "Fortune");
-                Assert.False((bool)Field(fortune, "isSpinning"));
+                Assert.True(s.Shown("FreeCandyView/_mainPanel"));
+                object fortune = s.Component("FortuneView", "Fortune");
+                Assert.False((bool)GameSession.Member(fortune, "isSpinning"));
                 Assert.Equal(0, Int(s, "Progress.game.candy"));
 
                 s.Set("Progress.game.candy", 2);
                 s.Run("click _closeCandyBtn");
-                object view = Component(s, "FortuneView", "FortuneView");
+                object view = s.Component("FortuneView", "FortuneView");
                 view.GetType().GetMethod("UpdateValues").Invoke(view, null);
                 s.Run("click btnSpin", "frames 90");
-                Assert.True((bool)Field(fortune, "isSpinning"));
+                Assert.True((bool)GameSession.Member(fortune, "isSpinning"));
                 Assert.Contains("not clickable", s.Run("click btnSpin"));
                 fortune.GetType().GetField("canSpin").SetValue(fortune, true);
                 fortune.GetType().GetMethod("DoSpin").Invoke(fortune, null);
                 s.Run("frames 300");
-                Assert.False((bool)Field(fortune, "isSpinning"));
+                Assert.False((bool)GameSession.Member(fortune, "isSpinning"));
                 Assert.Equal(1, Int(s, "Progress.game.candy"));
             }
         }
@@ -389,8 +353,8 @@ namespace MadDay.Tests
         {
             using (GameSession s = new GameSession("Fortune"))
             {
-                object fortune = Component(s, "FortuneView", "Fortune");
-                IList sectors = (IList)Field(fortune, "sectors");
+                object fortune = s.Component("FortuneView", "Fortune");
+                IList sectors = (IList)GameSession.Member(fortune, "sectors");
                 Type sectorType = s.FindType("FortuneSector");
                 string[] counters = { "currency", "boostBerserk", "boostRepair", "boostRevive" };
                 for (int type = 0; type < 4; type++)

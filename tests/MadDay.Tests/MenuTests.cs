@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Xunit;
 
 namespace MadDay.Tests
@@ -8,13 +7,6 @@ namespace MadDay.Tests
     /// <summary>Start-up, the menu's jobs (settings, credits and cheats, reset, play, endless, escape), the fuel rules and saving.</summary>
     public class MenuTests
     {
-        static object Field(object o, string name)
-        {
-            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-            FieldInfo f = o.GetType().GetField(name, all);
-            return f != null ? f.GetValue(o) : o.GetType().GetProperty(name, all).GetValue(o);
-        }
-
         // a static method's answer (GameSession.Call answers the output)
         static object Invoke(GameSession s, string type, string method, params object[] args)
         {
@@ -24,7 +16,7 @@ namespace MadDay.Tests
         static float CreditsY(GameSession s)
         {
             object text = Invoke(s, "UnityEngine.GameObject", "Find", "_creditsText");
-            return (float)Field(Field(Field(text, "transform"), "localPosition"), "y");
+            return (float)GameSession.Member(GameSession.Member(GameSession.Member(text, "transform"), "localPosition"), "y");
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -10,7 +9,6 @@ namespace MadDay.Tests
     /// <summary>Jobs J25 (its window), J26, J28, J29, J30 (the race's GUI and end) and the HUD rules.</summary>
     public class RaceGuiTests
     {
-        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         // The race (scene Trip) with the given progress, past its loading; from day 2 past the boosters panel.
         static GameSession Race(int days = 1, bool raceTutorialShown = true, IDictionary<string, string> env = null, params object[] progress)
@@ -21,7 +19,7 @@ namespace MadDay.Tests
             s.Set("Progress.statistics.days", days);
             for (int i = 0; i < progress.Length; i += 2) s.Set((string)progress[i], progress[i + 1]);
             s.Run("load Trip", "frames 150");
-            if (Shown(s, "_boosterPanel/_goBtn")) s.Run("click _boosterPanel/_goBtn");
+            if (s.Shown("_boosterPanel/_goBtn")) s.Run("click _boosterPanel/_goBtn");
             return s;
         }
 
@@ -32,60 +30,19 @@ namespace MadDay.Tests
             s.Run("click " + button);
         }
 
-        static bool Shown(GameSession s, string path) { return !s.Show(path).StartsWith("not found"); }
-
-        static string Text(GameSession s, string path)
-        {
-            Match m = Regex.Match(s.Show(path), "^\\S+ \"(.*)\"");
-            Assert.True(m.Success, "no text at " + path);
-            return m.Groups[1].Value;
-        }
-
         static int Int(GameSession s, string path) { return Convert.ToInt32(s.Get(path)); }
 
         static float CarX(GameSession s) { return Convert.ToSingle(s.Get("RaceLogic.instance.car.transform.position.x")); }
 
-        static object Find(GameSession s, string path)
-        {
-            object go = s.FindType("MadDay.Host.GameHost").GetMethod("Find").Invoke(null, new object[] { path });
-            Assert.NotNull(go);
-            return go;
-        }
+        static float X(GameSession s, string path) { return Convert.ToSingle(GameSession.Member(GameSession.Member(GameSession.Member(s.Find(path), "transform"), "position"), "x")); }
 
-        static float X(GameSession s, string path) { return Convert.ToSingle(Field(Field(Field(Find(s, path), "transform"), "position"), "x")); }
-
-        static object Component(GameSession s, string path, string type)
-        {
-            object go = Find(s, path);
-            return go.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(go, new object[] { s.FindType(type) });
-        }
-
-        static object Field(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
-                if (f != null) return f.GetValue(o);
-                PropertyInfo p = t.GetProperty(name, All | BindingFlags.DeclaredOnly);
-                if (p != null) return p.GetValue(o);
-            }
-            throw new MissingMemberException(o.GetType().Name, name);
-        }
-
-        static float Fill(GameSession s, string path) { return (float)Field(Component(s, path, "UnityEngine.UI.Image"), "fillAmount"); }
-
-        static object Invoke(object target, string method, params object[] args)
-        {
-            foreach (MethodInfo m in target.GetType().GetMethods(All))
-                if (m.Name == method && m.GetParameters().Length == args.Length) return m.Invoke(target, args);
-            throw new MissingMethodException(target.GetType().Name, method);
-        }
+        static float Fill(GameSession s, string path) { return (float)GameSession.Member(s.Component(path, "UnityEngine.UI.Image"), "fillAmount"); }
 
         // Runs frames one at a time until path shows (at most max frames).
         static void Until(GameSession s, string path, int max)
         {
-            for (int i = 0; i < max && !Shown(s, path); i++) s.Run("frames 1");
-            Assert.True(Shown(s, path), path + " did not show");
+            for (int i = 0; i < max && !s.Shown(path); i++) s.Run("frames 1");
+            Assert.True(s.Shown(path), path + " did not show");
         }
 
         [Fact]
@@ -97,9 +54,9 @@ namespace MadDay.Tests
                 Cheat(s, "Die Car");
                 s.Run("frames 20");
                 Assert.False((bool)s.Get("RaceLogic.instance.player.IsInCar"));
-                Assert.False(Shown(s, "_revivePanel"));
-                Assert.True(Shown(s, "GUIView/_playerIcon"));
-                Assert.False(Shown(s, "GUIView/_carIcon"));
+                Assert.False(s.Shown("_revivePanel"));
+                Assert.True(s.Shown("GUIView/_playerIcon"));
+                Assert.False(s.Shown("GUIView/_carIcon"));
                 int currency = Int(s, "Progress.game.currency");
                 Cheat(s, "Die Bob");
                 int enemy = Int(s, "RaceLogic.instance.enemyKilledCoins"), distance = Int(s, "RaceLogic.instance.distanceCoins"), collected = Int(s, "RaceLogic.instance.collectedCoins");
@@ -107,29 +64,29 @@ namespace MadDay.Tests
                 Assert.Contains("_pauseBtn [off]", s.Show("GUIView"));
                 Until(s, "_resultPanel", 90);
                 Assert.Equal("Finish", s.Get("Game.currentState").ToString());
-                Assert.Equal("", Text(s, "_totalText"));
+                Assert.Equal("", s.Text("_totalText"));
                 List<int> shown = new List<int>();
                 for (int i = 0; i < 150; i++)
                 {
                     s.Run("frames 1");
-                    string d = Text(s, "_distanceText");
+                    string d = s.Text("_distanceText");
                     if (d != "" && (shown.Count == 0 || shown[shown.Count - 1] != int.Parse(d))) shown.Add(int.Parse(d));
                 }
                 Assert.True(shown.Count > 2, string.Join(",", shown));
                 for (int i = 1; i < shown.Count; i++) Assert.True(shown[i] > shown[i - 1]);
-                Assert.Equal(enemy.ToString(), Text(s, "_enemyText"));
-                Assert.Equal(distance.ToString(), Text(s, "_distanceText"));
-                Assert.Equal(collected.ToString(), Text(s, "_collectedText"));
-                Assert.Equal((enemy + distance + collected).ToString(), Text(s, "_totalText"));
-                Assert.Equal("DAY 1", Text(s, "_dayText"));
+                Assert.Equal(enemy.ToString(), s.Text("_enemyText"));
+                Assert.Equal(distance.ToString(), s.Text("_distanceText"));
+                Assert.Equal(collected.ToString(), s.Text("_collectedText"));
+                Assert.Equal((enemy + distance + collected).ToString(), s.Text("_totalText"));
+                Assert.Equal("DAY 1", s.Text("_dayText"));
                 Assert.Equal(currency + enemy + distance + collected, Int(s, "Progress.game.currency"));
                 Assert.Equal(1, Int(s, "Progress.statistics.deathsCount"));
                 Assert.True(Int(s, "Progress.statistics.distanceMaxReached") > 0);
                 Assert.True(Fill(s, "_tripResult/_distanceFill") > 0f);
                 s.Run("click _resultPanel/_fuelBtn", "frames 2");
-                Assert.True(Shown(s, "GetCoinsAndFuelCanvas/GetCoinsAndFuelView/_mainPanel/_fuelContent"));
+                Assert.True(s.Shown("GetCoinsAndFuelCanvas/GetCoinsAndFuelView/_mainPanel/_fuelContent"));
                 s.Run("key Escape", "frames 2");
-                Assert.True(Shown(s, "GarageView"));
+                Assert.True(s.Shown("GarageView"));
             }
         }
 
@@ -141,12 +98,12 @@ namespace MadDay.Tests
                 s.Run("frames 150");
                 Cheat(s, "Die Car");
                 s.Run("frames 2");
-                Assert.True(Shown(s, "_revivePanel"));
-                Assert.Equal(s.Get("RaceLogic.instance.allCoins").ToString(), Text(s, "_revivePanel/_revivePriceText"));
-                Assert.Equal("1", Text(s, "_revivePanel/_reviveText"));
+                Assert.True(s.Shown("_revivePanel"));
+                Assert.Equal(s.Get("RaceLogic.instance.allCoins").ToString(), s.Text("_revivePanel/_revivePriceText"));
+                Assert.Equal("1", s.Text("_revivePanel/_reviveText"));
                 s.Run("click _revivePanel/_reviveBtn");
-                Assert.False(Shown(s, "_revivePanel"));
-                Assert.True(Shown(s, "Pool/Helicopter"));
+                Assert.False(s.Shown("_revivePanel"));
+                Assert.True(s.Shown("Pool/Helicopter"));
                 Assert.Equal(true, s.Get("RaceLogic.instance.player.IsRevived"));
                 Assert.Equal(0, Int(s, "Progress.game.boostRevive"));
             }
@@ -170,7 +127,7 @@ namespace MadDay.Tests
                 Assert.Contains("Off", s.Show("_pausePanel/_musicBtn"));
                 Assert.DoesNotContain("On", s.Show("_pausePanel/_soundBtn"));
                 s.Run("click _resumeBtn", "frames 30");
-                Assert.False(Shown(s, "_pausePanel"));
+                Assert.False(s.Shown("_pausePanel"));
                 Assert.Equal("Race", s.Get("Game.currentState").ToString());
                 float x1 = CarX(s);
                 Assert.True(x1 > x);
@@ -180,14 +137,14 @@ namespace MadDay.Tests
                 Assert.Equal(days + 1, Int(s, "Progress.statistics.days"));
                 Assert.True(Int(s, "GameEnergy.GetEnergy") < fuel);
                 Assert.True(CarX(s) < x1);
-                Assert.False(Shown(s, "_pausePanel"));
+                Assert.False(s.Shown("_pausePanel"));
 
                 s.Call("GameEnergy", "AddFuel", -1000);
                 s.Run("click _pauseBtn", "click _restartBtn", "frames 2");
-                Assert.True(Shown(s, "_panelNoFuel"));
+                Assert.True(s.Shown("_panelNoFuel"));
                 s.Run("click _pNoFuelBtnClose", "click _homeBtn", "frames 5");
                 Assert.Equal("Garage", s.Get("Game.currentState").ToString());
-                Assert.True(Shown(s, "GarageView"));
+                Assert.True(s.Shown("GarageView"));
             }
         }
 
@@ -201,29 +158,29 @@ namespace MadDay.Tests
                 Assert.Equal(true, s.Get("Progress.game.tripIsEnded"));
                 Assert.Contains("tripIsEnded", File.ReadAllText(s.PrefsPath));
                 s.Run("frames 85");
-                Assert.False(Shown(s, "FinalComicsCanvas"));
+                Assert.False(s.Shown("FinalComicsCanvas"));
                 s.Run("frames 10");
                 Assert.Equal("FinalComics", s.Get("Game.currentState").ToString());
-                Assert.False(Shown(s, "_garageBtn"));
+                Assert.False(s.Shown("_garageBtn"));
                 s.Run("frames 250");
                 for (int i = 1; i <= 5; i++)
-                    Assert.True(Convert.ToSingle(Field(Field(Component(s, "_images/Page" + i, "UnityEngine.UI.Image"), "color"), "a")) >= 1f);
+                    Assert.True(Convert.ToSingle(GameSession.Member(GameSession.Member(s.Component("_images/Page" + i, "UnityEngine.UI.Image"), "color"), "a")) >= 1f);
                 s.Run("click FinalComics/_garageBtn");
-                Assert.False(Shown(s, "FinalComicsCanvas"));
-                Assert.True(Shown(s, "_resultPanel"));
+                Assert.False(s.Shown("FinalComicsCanvas"));
+                Assert.True(s.Shown("_resultPanel"));
                 Assert.Equal("Finish", s.Get("Game.currentState").ToString());
                 Assert.Equal(true, s.Get("Progress.game.isFinalComicsShowed"));
                 s.Run("click _resultHomeBtn", "frames 60", "click _goButton", "frames 150");
                 Assert.Equal("TripEndless", s.Get("Game.CurrentScene").ToString());
-                Assert.False(Shown(s, "_progressPanel"));
-                Assert.InRange(int.Parse(Text(s, "_endlessPanel/_endlessDistanceText")), 15001, (int)CarX(s));
-                Assert.Equal(s.Get("Progress.statistics.distanceMaxReached").ToString(), Text(s, "_endlessPanel/_endlessBestText"));
+                Assert.False(s.Shown("_progressPanel"));
+                Assert.InRange(int.Parse(s.Text("_endlessPanel/_endlessDistanceText")), 15001, (int)CarX(s));
+                Assert.Equal(s.Get("Progress.statistics.distanceMaxReached").ToString(), s.Text("_endlessPanel/_endlessBestText"));
                 Cheat(s, "Die Car");
                 s.Run("frames 5");
                 Cheat(s, "Die Bob");
                 s.Run("frames 70");
-                Assert.False(Shown(s, "_tripResult"));
-                Assert.Equal(s.Get("Progress.statistics.distanceMaxReached").ToString(), Text(s, "_endlessResult/_endlessResultText"));
+                Assert.False(s.Shown("_tripResult"));
+                Assert.Equal(s.Get("Progress.statistics.distanceMaxReached").ToString(), s.Text("_endlessResult/_endlessResultText"));
             }
         }
 
@@ -236,11 +193,11 @@ namespace MadDay.Tests
                 Until(s, "TutorialGUI/JumpPrompt", 300);
                 Assert.Equal(true, s.Get("LevelGenerator.instance.patternIsLooped"));
                 s.Run("click _jumpBtn", "frames 80");
-                Assert.False(Shown(s, "JumpPrompt"));
+                Assert.False(s.Shown("JumpPrompt"));
                 Until(s, "TutorialGUI/ShootPrompt", 600);
-                Assert.False(Shown(s, "JumpPrompt"));
+                Assert.False(s.Shown("JumpPrompt"));
                 s.Run("click _fireBtn", "frames 80");
-                Assert.False(Shown(s, "TutorialGUI"));
+                Assert.False(s.Shown("TutorialGUI"));
                 Assert.Equal(false, s.Get("LevelGenerator.instance.patternIsLooped"));
                 s.Run("frames 600");
                 Assert.DoesNotContain("tutorial", (string)s.Get("LevelGenerator.instance.currentPattern"));
@@ -259,16 +216,16 @@ namespace MadDay.Tests
                 Assert.Equal(1, Int(s, "Progress.game.boostRepair"));
                 Assert.Equal(1, Int(s, "Progress.game.boostBerserk"));
                 Assert.Equal(1, Int(s, "Progress.game.boostRevive"));
-                Assert.True(Shown(s, "TutorialBoosters/window"));
-                Assert.False(Shown(s, "_goBtn"));
+                Assert.True(s.Shown("TutorialBoosters/window"));
+                Assert.False(s.Shown("_goBtn"));
                 s.Run("click _repairBtn", "click _repairBtn", "click _berserkBtn", "frames 2");
-                Assert.Equal("0", Text(s, "_repairText"));
+                Assert.Equal("0", s.Text("_repairText"));
                 Assert.Contains("_repairBtn [off]", s.Show("_boosterPanel"));
-                Assert.False(Shown(s, "TutorialBoosters"));
+                Assert.False(s.Shown("TutorialBoosters"));
                 Assert.Equal(true, s.Get("Progress.tutorial.isBoostersShown"));
                 s.Run("click _goBtn", "frames 2");
                 Assert.Equal("Race", s.Get("Game.currentState").ToString());
-                Assert.False(Shown(s, "_boosterPanel"));
+                Assert.False(s.Shown("_boosterPanel"));
                 Assert.Equal(true, s.Get("RaceLogic.instance.car.IsBerserker"));
             }
         }
@@ -282,11 +239,11 @@ namespace MadDay.Tests
                 s.Run("frames 5");
                 Cheat(s, "Die Bob");
                 Until(s, "_resultPanel", 90);
-                Assert.False(Shown(s, "TutorialFBLeaderboard/window"));
+                Assert.False(s.Shown("TutorialFBLeaderboard/window"));
                 Until(s, "TutorialFBLeaderboard/window", 250);
-                Assert.NotEqual("", Text(s, "_totalText"));
+                Assert.NotEqual("", s.Text("_totalText"));
                 s.Run("click TutorialFBLeaderboard/window/btnClose");
-                Assert.False(Shown(s, "TutorialFBLeaderboard/window"));
+                Assert.False(s.Shown("TutorialFBLeaderboard/window"));
                 Assert.Equal(true, s.Get("Progress.tutorial.isLeaderboardShown"));
             }
         }
@@ -316,7 +273,7 @@ namespace MadDay.Tests
                     int carla = board.IndexOf("CARLA"), boris = board.IndexOf("BORIS"), you = board.IndexOf("YOU"), anna = board.IndexOf("ANNA");
                     Assert.True(carla > 0 && carla < boris && boris < you && you < anna, board);
                     Assert.Equal(3, Regex.Matches(board, "send_btn \\[button\\]").Count);
-                    Assert.False(Shown(s, "TutorialFBLeaderboard"));
+                    Assert.False(s.Shown("TutorialFBLeaderboard"));
                     s.Run("click Leaderboard/content/Item(Clone)/send_btn");
                     board = s.Show("Leaderboard/content");
                     Assert.Equal(2, Regex.Matches(board, "send_btn \\[button\\]").Count);
@@ -337,45 +294,45 @@ namespace MadDay.Tests
                 object gui = s.Get("RaceLogic.instance.guiLogic");
                 foreach (float[] c in new[] { new[] { -50f, 0f }, new[] { 500f, 0.5f }, new[] { 1500f, 1f } })
                 {
-                    Invoke(gui, "SetGameProgressValue", c[0], 1000f);
+                    GameSession.Invoke(gui, "SetGameProgressValue", c[0], 1000f);
                     Assert.Equal(c[1], Fill(s, "_progressPanel/_progressFill"));
                 }
                 s.Set("Progress.statistics.distanceMaxReached", 250);
                 s.Run("load Trip", "frames 150");
-                Assert.True(Shown(s, "_progressPanel/_bestThumb"));
+                Assert.True(s.Shown("_progressPanel/_bestThumb"));
 
                 s.Set("RaceLogic.instance.collectedCoins", Int(s, "RaceLogic.instance.collectedCoins") + 7);
                 s.Set("RaceLogic.instance.enemyKilledCoins", Int(s, "RaceLogic.instance.enemyKilledCoins") + 30);
                 int sum = Int(s, "RaceLogic.instance.distanceCoins") + Int(s, "RaceLogic.instance.collectedCoins") + Int(s, "RaceLogic.instance.enemyKilledCoins");
                 Assert.Equal(sum, Int(s, "RaceLogic.instance.allCoins"));
-                Assert.Equal(sum.ToString(), Text(s, "_currencyText"));
+                Assert.Equal(sum.ToString(), s.Text("_currencyText"));
 
                 object pos = s.Get("RaceLogic.instance.player.transform.position");
-                Invoke(gui = s.Get("RaceLogic.instance.guiLogic"), "SetCoin", s.FindType("UnityEngine.Vector2").GetMethod("op_Implicit", new[] { pos.GetType() }).Invoke(null, new[] { pos }));
+                GameSession.Invoke(gui = s.Get("RaceLogic.instance.guiLogic"), "SetCoin", s.FindType("UnityEngine.Vector2").GetMethod("op_Implicit", new[] { pos.GetType() }).Invoke(null, new[] { pos }));
                 s.Run("frames 1");
-                Assert.True(Shown(s, "GUIView/_candyMark"));
+                Assert.True(s.Shown("GUIView/_candyMark"));
                 Assert.InRange(X(s, "GUIView/_candyMark"), 0f, 1280f);
                 s.Run("frames 30");
-                Assert.False(Shown(s, "GUIView/_candyMark"));
+                Assert.False(s.Shown("GUIView/_candyMark"));
 
                 Cheat(s, "Die Car");
                 s.Run("frames 2");
-                Assert.False(Shown(s, "_revivePanel"));
+                Assert.False(s.Shown("_revivePanel"));
                 gui = s.Get("RaceLogic.instance.guiLogic");
-                Invoke(gui, "SetReviveMenu", 12);
-                Assert.Equal("12", Text(s, "_revivePanel/_revivePriceText"));
+                GameSession.Invoke(gui, "SetReviveMenu", 12);
+                Assert.Equal("12", s.Text("_revivePanel/_revivePriceText"));
                 s.Run("click _revivePanel/_reviveBuyBtn");
                 Assert.Equal(0, Int(s, "RaceLogic.instance.collectedCoins"));
                 Assert.Equal(true, s.Get("RaceLogic.instance.player.IsRevived"));
-                Assert.False(Shown(s, "_revivePanel"));
+                Assert.False(s.Shown("_revivePanel"));
                 s.Call("RaceLogic", "BuyRevive");
                 s.Set("Progress.game.boostRevive", 1);
-                Invoke(gui, "SetReviveMenu", 0);
-                Assert.True(Shown(s, "_revivePanel/_reviveBtn"));
-                Assert.False(Shown(s, "_revivePanel/_reviveBuyBtn"));
+                GameSession.Invoke(gui, "SetReviveMenu", 0);
+                Assert.True(s.Shown("_revivePanel/_reviveBtn"));
+                Assert.False(s.Shown("_revivePanel/_reviveBuyBtn"));
                 s.Set("Progress.game.boostRevive", 0);
-                Invoke(gui, "SetReviveMenu", 0);
-                Assert.False(Shown(s, "_revivePanel"));
+                GameSession.Invoke(gui, "SetReviveMenu", 0);
+                Assert.False(s.Shown("_revivePanel"));
             }
         }
     }

@@ -13,7 +13,6 @@ namespace MadDay.Tests
     /// (triple rockets), the boss pattern, ... each pattern 400 long.</summary>
     public class RaceTests
     {
-        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         // The race (scene Trip) with the given progress, past its loading.
         static GameSession Race(bool tutorialShown = true, params object[] progress)
@@ -26,40 +25,9 @@ namespace MadDay.Tests
             return s;
         }
 
-        static bool Shown(GameSession s, string path) { return !s.Show(path).StartsWith("not found"); }
-
         static float F(GameSession s, string path) { return Convert.ToSingle(s.Get(path)); }
 
         static float CarX(GameSession s) { return F(s, "RaceLogic.instance.car.transform.position.x"); }
-
-        static object At(object o, string path)
-        {
-            foreach (string name in path.Split('.'))
-            {
-                object next = null;
-                for (Type t = o.GetType(); t != null && next == null; t = t.BaseType)
-                {
-                    FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
-                    PropertyInfo p = f == null ? t.GetProperty(name, All | BindingFlags.DeclaredOnly) : null;
-                    if (f != null) next = f.GetValue(o);
-                    else if (p != null) next = p.GetValue(o);
-                    else if (t.BaseType == null) throw new MissingMemberException(o.GetType().Name, name);
-                }
-                o = next;
-            }
-            return o;
-        }
-
-        static object Invoke(object target, string method, params object[] args)
-        {
-            foreach (MethodInfo m in target.GetType().GetMethods(All))
-            {
-                ParameterInfo[] ps = m.GetParameters();
-                if (m.Name == method && ps.Length == args.Length && Array.TrueForAll(ps, p => p.ParameterType.IsInstanceOfType(args[p.Position])))
-                    return m.Invoke(target, args);
-            }
-            throw new MissingMethodException(target.GetType().Name, method);
-        }
 
         static float Distance(GameSession s, float x)
         {
@@ -69,7 +37,7 @@ namespace MadDay.Tests
         static List<string> Patterns(GameSession s)
         {
             List<string> names = new List<string>();
-            foreach (object p in (IList)s.Get("LevelGenerator.instance.levelPatterns")) names.Add((string)At(p, "name"));
+            foreach (object p in (IList)s.Get("LevelGenerator.instance.levelPatterns")) names.Add((string)GameSession.Member(p, "name"));
             return names;
         }
 
@@ -88,7 +56,7 @@ namespace MadDay.Tests
         {
             int n = 0;
             foreach (object r in (IList)((IDictionary)s.Get("RocketsPool.instance.items"))["Car_0(Clone)"])
-                if ((bool)At(r, "gameObject.activeSelf")) n++;
+                if ((bool)GameSession.Member(r, "gameObject.activeSelf")) n++;
             return n;
         }
 
@@ -109,16 +77,16 @@ namespace MadDay.Tests
                 s.Run("frames 98");
                 Assert.Contains("\"LOADING 100%\"", s.Show("Preloader"));
                 s.Run("frames 20");
-                Assert.False(Shown(s, "Preloader"));
+                Assert.False(s.Shown("Preloader"));
                 Assert.Contains("Ground", s.Show("LevelGenerator/_ground"));
                 Assert.Contains("Object_Collectible", s.Show("LevelGenerator/_collectible"));
                 Assert.Equal(new List<string> { "Pattern_Pat_start_01", "Pattern_Pat_tutorial_01" }, Patterns(s));
                 Assert.InRange(CarX(s), 0f, 20f);
                 Assert.InRange(F(s, "RaceLogic.instance.car.transform.position.y"), -1f, 0f);
-                Assert.True(Shown(s, "Car_0(Clone)/Player"));
+                Assert.True(s.Shown("Car_0(Clone)/Player"));
                 Assert.True((bool)s.Get("RaceLogic.instance.player.IsInCar"));
-                Assert.True(Shown(s, "GUI/GUIView"));
-                Assert.True(Shown(s, "_fireBtn"));
+                Assert.True(s.Shown("GUI/GUIView"));
+                Assert.True(s.Shown("_fireBtn"));
             }
         }
 
@@ -205,10 +173,10 @@ namespace MadDay.Tests
                 Assert.Equal(10, Convert.ToInt32(s.Get("RaceLogic.instance.enemyKilledCoins")));
                 Assert.Contains("Dcr_Bonus_Refresh", s.Show("Pool"));
                 float carX = CarX(s);
-                IList boosters = (IList)((IDictionary)At(s.Get("Pool.instance"), "pool"))["Dcr_Bonus_Refresh"];
+                IList boosters = (IList)((IDictionary)GameSession.Member(s.Get("Pool.instance"), "pool"))["Dcr_Bonus_Refresh"];
                 object booster = null;
-                foreach (object b in boosters) if ((bool)At(b, "activeSelf")) booster = b;
-                Assert.True(Convert.ToSingle(At(booster, "transform.position.x")) > carX + 50f, "booster ahead");
+                foreach (object b in boosters) if ((bool)GameSession.Member(b, "activeSelf")) booster = b;
+                Assert.True(Convert.ToSingle(GameSession.Member(booster, "transform.position.x")) > carX + 50f, "booster ahead");
 
                 DriveTo(s, 700f);
                 Assert.True((bool)s.Get("LevelGenerator.instance.enemyHolder.allEnemies[2].gameObject.activeSelf"));
@@ -227,7 +195,7 @@ namespace MadDay.Tests
                 Assert.True((bool)s.Get("LevelGenerator.instance.patternIsLooped"));
                 Assert.True((bool)s.Get("RaceLogic.instance.isMainBoss"));
                 Assert.Equal(0, Convert.ToInt32(s.Get("LevelGenerator.instance.enemyHolder.allEnemies[3].Step")));
-                Assert.True(Shown(s, "Dcr_MainBoss/Step_0"));
+                Assert.True(s.Shown("Dcr_MainBoss/Step_0"));
                 FireUntil(s, () => Convert.ToInt32(s.Get("Progress.game.bossLevel")) == 1);
                 Assert.Equal(1, Convert.ToInt32(s.Get("Progress.game.bossLevel")));
                 Assert.False((bool)s.Get("LevelGenerator.instance.patternIsLooped"));
@@ -242,7 +210,7 @@ namespace MadDay.Tests
                 FireUntil(s, () => (bool)s.Get("Progress.game.tripIsEnded"));
                 Assert.True((bool)s.Get("Progress.game.tripIsEnded"));
                 s.Run("frames 100");
-                Assert.True(Shown(s, "FinalComics"));
+                Assert.True(s.Shown("FinalComics"));
             }
         }
 
@@ -254,7 +222,7 @@ namespace MadDay.Tests
                 DriveTo(s, 150f);
                 s.Call("MadDayCheats", "CreateCheats");
                 s.Run("click Die Car", "frames 30");
-                Assert.False(Shown(s, "Car_0(Clone)"));
+                Assert.False(s.Shown("Car_0(Clone)"));
                 Assert.False((bool)s.Get("RaceLogic.instance.player.IsInCar"));
                 float x = F(s, "RaceLogic.instance.player.transform.position.x");
                 s.Run("frames 30");
@@ -279,12 +247,12 @@ namespace MadDay.Tests
                 s.Call("Game", "LoadLevel", Enum.Parse(s.FindType("Game+Scene"), "TripEndless"));
                 s.Run("frames 130");
                 Assert.InRange(CarX(s), 15000f, 15020f);
-                Assert.Equal(14920f, Convert.ToSingle(At(((IList)s.Get("LevelGenerator.instance.levelPatterns"))[0], "minX")));
+                Assert.Equal(14920f, Convert.ToSingle(GameSession.Member(((IList)s.Get("LevelGenerator.instance.levelPatterns"))[0], "minX")));
                 s.Run("frames 600");
                 Assert.True(Patterns(s).Count >= 3);
                 HashSet<string> names = new HashSet<string>();
-                foreach (object e in (IList)s.Get("LevelGenerator.instance.enemies.activeNodes")) names.Add((string)At(e, "gameObject.name"));
-                foreach (object e in (IEnumerable)s.Get("LevelGenerator.instance.enemies.rStack")) names.Add((string)At(e, "name"));
+                foreach (object e in (IList)s.Get("LevelGenerator.instance.enemies.activeNodes")) names.Add((string)GameSession.Member(e, "gameObject.name"));
+                foreach (object e in (IEnumerable)s.Get("LevelGenerator.instance.enemies.rStack")) names.Add((string)GameSession.Member(e, "name"));
                 Assert.NotEmpty(names);
                 Assert.Subset(new HashSet<string> { "Dcr_Enemy_01", "Dcr_Enemy_02", "Dcr_Enemy_03" }, names);
                 Assert.True(Convert.ToInt32(s.Get("RaceLogic.instance.distanceCoins")) > 0);
@@ -332,52 +300,52 @@ namespace MadDay.Tests
             using (GameSession s = Race())
             {
                 object car = s.Get("RaceLogic.instance.car");
-                object health = At(car, "HealthModule");
-                Invoke(car, "ChangeHealth", -150f);
-                Assert.Equal(150f, Convert.ToSingle(At(health, "_barrel.Value")));
-                Assert.Same(At(health, "_barrel"), At(health, "_Barrel"));
-                Assert.Equal(1, ((IDictionary)At(car, "SkinerModule.progres"))["HullDamage"]);
-                Invoke(car, "IncreaseHealth", -30f);
-                Assert.Equal(60f, Convert.ToSingle(At(health, "_barrel.Value")));
-                Assert.Equal(2, ((IDictionary)At(car, "SkinerModule.progres"))["HullDamage"]);
-                Invoke(car, "ChangeHealth", 1000f);
-                Assert.Equal(300f, Convert.ToSingle(At(health, "_barrel.Value")));
+                object health = GameSession.Member(car, "HealthModule");
+                GameSession.Invoke(car, "ChangeHealth", -150f);
+                Assert.Equal(150f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));
+                Assert.Same(GameSession.Member(health, "_barrel"), GameSession.Member(health, "_Barrel"));
+                Assert.Equal(1, ((IDictionary)GameSession.Member(car, "SkinerModule.progres"))["HullDamage"]);
+                GameSession.Invoke(car, "IncreaseHealth", -30f);
+                Assert.Equal(60f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));
+                Assert.Equal(2, ((IDictionary)GameSession.Member(car, "SkinerModule.progres"))["HullDamage"]);
+                GameSession.Invoke(car, "ChangeHealth", 1000f);
+                Assert.Equal(300f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));
                 s.Set("RaceLogic.instance.car.HealthModule.moduleEnabled", false);
-                Invoke(car, "ChangeHealth", -100f);
-                Assert.Equal(300f, Convert.ToSingle(At(health, "_barrel.Value")));
+                GameSession.Invoke(car, "ChangeHealth", -100f);
+                Assert.Equal(300f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));
                 s.Set("RaceLogic.instance.car.HealthModule.moduleEnabled", true);
 
-                object weapon = At(car, "WeaponModule");
-                Assert.True((bool)At(weapon, "canShoot"));
+                object weapon = GameSession.Member(car, "WeaponModule");
+                Assert.True((bool)GameSession.Member(weapon, "canShoot"));
                 s.Run("click _fireBtn");
-                Assert.False((bool)At(weapon, "canShoot"));
-                Assert.InRange(Convert.ToSingle(At(weapon, "_barrel.Value")), 0f, 0.05f);
+                Assert.False((bool)GameSession.Member(weapon, "canShoot"));
+                Assert.InRange(Convert.ToSingle(GameSession.Member(weapon, "_barrel.Value")), 0f, 0.05f);
                 s.Run("frames 15");
-                Assert.InRange(Convert.ToSingle(At(weapon, "_barrel.Value")), 0.4f, 0.6f);
-                Assert.False((bool)At(weapon, "canShoot"));
+                Assert.InRange(Convert.ToSingle(GameSession.Member(weapon, "_barrel.Value")), 0.4f, 0.6f);
+                Assert.False((bool)GameSession.Member(weapon, "canShoot"));
                 s.Run("frames 16");
-                Assert.True((bool)At(weapon, "canShoot"));
-                Assert.Equal(1f, Convert.ToSingle(At(weapon, "_barrel.Value")));
+                Assert.True((bool)GameSession.Member(weapon, "canShoot"));
+                Assert.Equal(1f, Convert.ToSingle(GameSession.Member(weapon, "_barrel.Value")));
 
-                IList targets = (IList)At(weapon, "Targets");
+                IList targets = (IList)GameSession.Member(weapon, "Targets");
                 targets.Clear();
                 Type go = s.FindType("UnityEngine.GameObject");
-                object near = At(Activator.CreateInstance(go, "Near"), "transform");
-                object far = At(Activator.CreateInstance(go, "Far"), "transform");
-                Invoke(weapon, "AddTarget", far);
-                Invoke(weapon, "AddTarget", near);
+                object near = GameSession.Member(Activator.CreateInstance(go, "Near"), "transform");
+                object far = GameSession.Member(Activator.CreateInstance(go, "Far"), "transform");
+                GameSession.Invoke(weapon, "AddTarget", far);
+                GameSession.Invoke(weapon, "AddTarget", near);
                 SetX(near, CarX(s) + 20f);
                 SetX(far, CarX(s) + 40f);
-                Assert.Same(near, At(weapon, "Target"));
-                Invoke(At(near, "gameObject"), "SetActive", false);
-                Assert.Same(far, At(weapon, "Target"));
+                Assert.Same(near, GameSession.Member(weapon, "Target"));
+                GameSession.Invoke(GameSession.Member(near, "gameObject"), "SetActive", false);
+                Assert.Same(far, GameSession.Member(weapon, "Target"));
 
                 object pool = s.Get("RocketsPool.instance");
-                object rocket = Invoke(pool, "GetRocket", "Player_6");
-                Assert.Equal("Bullet_Bob", At(rocket, "gameObject.name"));
-                Invoke(pool, "UpdateModuleValues", 40f, "Player_6");
-                Assert.Equal(40f, Convert.ToSingle(At(Invoke(pool, "GetRocket", "Player_6"), "Damage")));
-                Assert.Equal(50f, Convert.ToSingle(At(Invoke(pool, "GetRocket", At(car, "gameObject")), "Damage")));
+                object rocket = GameSession.Invoke(pool, "GetRocket", "Player_6");
+                Assert.Equal("Bullet_Bob", GameSession.Member(rocket, "gameObject.name"));
+                GameSession.Invoke(pool, "UpdateModuleValues", 40f, "Player_6");
+                Assert.Equal(40f, Convert.ToSingle(GameSession.Member(GameSession.Invoke(pool, "GetRocket", "Player_6"), "Damage")));
+                Assert.Equal(50f, Convert.ToSingle(GameSession.Member(GameSession.Invoke(pool, "GetRocket", GameSession.Member(car, "gameObject")), "Damage")));
             }
         }
 

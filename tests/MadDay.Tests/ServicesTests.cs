@@ -32,11 +32,9 @@ namespace MadDay.Tests
             if (offline) env["MADDAY_OFFLINE"] = "1";
             GameSession s = new GameSession("StartUp", null, env);
             s.Run("frames 200");
-            Assert.True(Shown(s, "MenuView"), "menu not reached");
+            Assert.True(s.Shown("MenuView"), "menu not reached");
             return s;
         }
-
-        static bool Shown(GameSession s, string path) { return !s.Show(path).StartsWith("not found"); }
 
         static object Invoke(GameSession s, string type, string method, params object[] args)
         {
@@ -68,14 +66,14 @@ namespace MadDay.Tests
         {
             using (GameSession s = Start(Friends))
             {
-                Assert.True(Shown(s, "MenuView/_menuFacebookBtn"));
+                Assert.True(s.Shown("MenuView/_menuFacebookBtn"));
                 Assert.Contains("Facebook: logged in as YOU with 3 friends", s.Run("click _menuFacebookBtn", "frames 2"));
-                Assert.False(Shown(s, "MenuView/_menuFacebookBtn"));
+                Assert.False(s.Shown("MenuView/_menuFacebookBtn"));
                 s.Run("click _settingsBtn");
                 Assert.Contains("\"LOG OUT\"", s.Show("_facebookBtn"));
                 Assert.Contains("Facebook: logged out", s.Run("click _facebookBtn"));
                 Assert.Contains("\"LOG IN\"", s.Show("_facebookBtn"));
-                Assert.True(Shown(s, "MenuView/_menuFacebookBtn"));
+                Assert.True(s.Shown("MenuView/_menuFacebookBtn"));
                 Assert.False((bool)s.Get("Lorvizo.Social.FBLeaderboard.IsUserLoggedIn"));
             }
         }
@@ -103,7 +101,7 @@ namespace MadDay.Tests
             using (GameSession s = Start(Friends, true))
             {
                 Assert.Contains("Facebook: no connection", s.Run("click _menuFacebookBtn", "frames 2"));
-                Assert.True(Shown(s, "MenuView/_menuFacebookBtn"));
+                Assert.True(s.Shown("MenuView/_menuFacebookBtn"));
                 Assert.Contains("NO CONNECTION", s.Show("_panelConnection"));
             }
         }
@@ -132,7 +130,7 @@ namespace MadDay.Tests
                 Assert.DoesNotContain("GameCenter achievements", log);
                 Assert.Contains("NO CONNECTION", s.Show("_panelConnection"));
                 s.Run("click _pConnectBtnClose");
-                Assert.False(Shown(s, "_panelConnection"));
+                Assert.False(s.Shown("_panelConnection"));
             }
         }
 
@@ -143,7 +141,7 @@ namespace MadDay.Tests
             s.Run("click _menuFacebookBtn", "frames 2");
             s.Set("Progress.game.isComicsShowed", true);
             s.Run("click _playBtn", "frames 60");
-            Assert.True(Shown(s, "GarageView"), "garage not reached");
+            Assert.True(s.Shown("GarageView"), "garage not reached");
             return s;
         }
 
@@ -163,8 +161,8 @@ namespace MadDay.Tests
                 string log = s.Run("click _pMessageBtnCheckAll", "frames 1", "click _pMessageBtnAccept", "frames 2");
                 Assert.Contains("Facebook: gift \"Free fuel\" sent to BOB (102)", log);
                 Assert.Equal(fuel + 5, Convert.ToInt32(s.Get("GameEnergy.GetEnergy")));
-                Assert.False(Shown(s, "_panelMessage"));
-                Assert.False(Shown(s, "Counter 1"));
+                Assert.False(s.Shown("_panelMessage"));
+                Assert.False(s.Shown("Counter 1"));
             }
         }
 
@@ -181,7 +179,7 @@ namespace MadDay.Tests
                 string log = s.Run("click _btnChekAll", "frames 1", "click _btnSend", "frames 2");
                 Assert.Contains("Facebook: ask for a gift \"Need fuel\" sent to ANNA (101)", log);
                 Assert.Contains("sent to CARL (103)", log);
-                Assert.False(Shown(s, "_panelAskForFuel"));
+                Assert.False(s.Shown("_panelAskForFuel"));
             }
         }
 

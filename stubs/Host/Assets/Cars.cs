@@ -1,4 +1,4 @@
-// Prefabs Car_0..Car_4 (the garage and the race load them by name): the car body (Rigidbody2D, BoxCollider2D,
+// Stand-in for the Unity prefabs Car_0..Car_4 (the garage and the race load them by name): the car body (Rigidbody2D, BoxCollider2D,
 // CarController, Animator; tag CarMain, layer Car) with two wheels (CircleCollider2D + Rigidbody2D, and the race's
 // CollisionEvent that tells the car it has landed), a turret
 // (TurelScript, Animation) with its ShootPoint, the car's skin layers (one child per level), and the player child

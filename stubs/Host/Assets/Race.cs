@@ -1,4 +1,4 @@
-// Race prefabs that the level generators and pools load by name: Ground (EasyHill2D node with its edge collider
+// Stand-in for the race prefabs that the level generators and pools load by name: Ground (EasyHill2D node with its edge collider
 // and top layer), Object_Decor, Object_Collectible, Object_Dynamic, Object_Trigger (each with the four disabled
 // colliders the generators pick from), the Dcr_Bonus_* pick-ups, the berserk effect, Bar, WheelsSmoke and the
 // projectiles named by the car, player and enemy settings (rockets and bullets move themselves; no body).

@@ -1,4 +1,4 @@
-// Asset FBPlayerAvatar (FBAvatarSpawner stands one on the track for each friend): FBGameAvatar with its blank frame
+// Stand-in for the Unity asset FBPlayerAvatar (FBAvatarSpawner stands one on the track for each friend): FBGameAvatar with its blank frame
 // and default picture.
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Scene Comics: Comics with three pages (images that start transparent and fade in one after another) and its
+// Stand-in for the Unity scene Comics: Comics with three pages (images that start transparent and fade in one after another) and its
 // play button, hidden until the pages are shown.
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Scene DialogCanvas (loaded additively by the menu, garage and race): DialogWindowView with its four panels,
+// Stand-in for the Unity scene DialogCanvas (loaded additively by the menu, garage and race): DialogWindowView with its four panels,
 // all hidden at start. The messages panel holds MessagesScroll and the ask-for-fuel panel AskFriendsScroll, so
 // each starts when its panel opens; their item prefabs hold the children the scrolls look up by name.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Scene FinalComics (loaded additively when the trip ends): FinalComics with five pages (images that start
+// Stand-in for the Unity scene FinalComics (loaded additively when the trip ends): FinalComics with five pages (images that start
 // transparent and fade in) and its button, hidden until the pages are shown; thisComics is the comics' canvas.
 using System.Collections.Generic;
 using System.Reflection;

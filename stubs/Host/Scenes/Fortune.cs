@@ -1,4 +1,4 @@
-// Scene Fortune (loaded additively by the garage): FortuneView with Fortune, its wheel and eight sectors, the
+// Stand-in for the Unity scene Fortune (loaded additively by the garage): FortuneView with Fortune, its wheel and eight sectors, the
 // spin button (with its pulsing Animation child), the texts and animations FortuneView plays, a close button
 // (inspector-wired to hide the wheel, which calls FortuneView's close callback), and FreeCandyView with its
 // free-candy and no-video panels hidden.

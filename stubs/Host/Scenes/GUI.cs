@@ -1,4 +1,4 @@
-// Scene GUI (loaded additively by the race's GUILogic): GUIView with its HUD and its panels (boosters with the go
+// Stand-in for the Unity scene GUI (loaded additively by the race's GUILogic): GUIView with its HUD and its panels (boosters with the go
 // button, revive, pause, result) holding their buttons and texts, all panels hidden at start; the result panel
 // holds the Facebook leaderboard (FBScrollPanel, its item prefab with Number, Name, Distance, mask/Avatar,
 // send_btn and send_enable) and TutorialFBLeaderboard, so both start when the result shows. IGUIContainer holds

@@ -1,4 +1,4 @@
-// Scene Garage: GarageLogic with its preloader, GarageView (the mail object's Mail / Counter 1/Marker/Text, the
+// Stand-in for the Unity scene Garage: GarageLogic with its preloader, GarageView (the mail object's Mail / Counter 1/Marker/Text, the
 // candies text in its own panel), UpgradesView, CustomizationView and PremiumView with their buttons inside the
 // panels they open, the CarSpawnPoint, Bob (the PlayerShopSkiner the customization dresses) and QuitGame.
 // Panels start hidden; the garage opens them.

@@ -1,4 +1,4 @@
-// Scene GetCoinsAndFuel (loaded additively by the garage and the dialog window; destroyed on close by its root's
+// Stand-in for the Unity scene GetCoinsAndFuel (loaded additively by the garage and the dialog window; destroyed on close by its root's
 // name): root GetCoinsAndFuelCanvas holding GetCoinsAndFuelView. Its main panel (hidden at start) holds the coin
 // and fuel tabs, the close button and the texts; the coin page holds the five coin packs, the fuel page the five
 // fuel packs (the fifth is unlimited fuel), the fuel bar and the timer button; the infinity icons start hidden.

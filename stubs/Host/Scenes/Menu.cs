@@ -1,4 +1,4 @@
-// Scene Menu: MenuInitializator (builds MenuModel over MenuView), QuitGame (Escape) and MenuView: the main buttons
+// Stand-in for the Unity scene Menu: MenuInitializator (builds MenuModel over MenuView), QuitGame (Escape) and MenuView: the main buttons
 // (play, endless, settings, Facebook with its reward text, achievements, scores); the settings panel (hidden)
 // with its caption, close button, settings content (music and sound buttons with their on/off icons, credits,
 // reset with yes/no, restore, Facebook), credits content (scrolling team text and the hidden cheat button) and

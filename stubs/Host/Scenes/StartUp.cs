@@ -1,4 +1,4 @@
-// Scene StartUp (the first scene): StartUpLoader starts the services and the fuel; AlphaActor fades the splash
+// Stand-in for the Unity scene StartUp (the first scene): StartUpLoader starts the services and the fuel; AlphaActor fades the splash
 // in and out and its callback is StartUpLoader.ShowMenu; PreloaderImage shows its picture and LOADING text.
 using UnityEngine;
 using UnityEngine.UI;

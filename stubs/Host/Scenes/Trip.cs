@@ -1,4 +1,4 @@
-// Scene Trip (the race): the main camera (tagged MainCamera) with CarFollow; Entrance with its preloader and the
+// Stand-in for the Unity scene Trip (the race): the main camera (tagged MainCamera) with CarFollow; Entrance with its preloader and the
 // preloader's Text; LevelGenerator with the camera, the level read from the game's level data (Levels/Trip.xml)
 // and the EnemyHolder (a static, a flying and a moving enemy, each with its EnemyGun, and the main boss with its
 // four steps and its shield, all inactive until the generator places them); RaceLogic (off until the race
