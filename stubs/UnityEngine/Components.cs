@@ -65,7 +65,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Camera c in FindObjectsOfType<Camera>())
+                foreach (Camera c in PlayerLoop.FindAll(typeof(Camera)))
                     if (c.enabled && c.CompareTag("MainCamera")) return c;
                 return null;
             }

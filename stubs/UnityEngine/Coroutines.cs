@@ -52,8 +52,6 @@ namespace UnityEngine
                 if (co.owner == owner && co.root == routine) Finish(co);
         }
 
-        internal static void Stop(Coroutine co) { if (co != null) Finish(co); }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in running.ToArray())

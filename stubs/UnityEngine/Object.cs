@@ -54,13 +54,6 @@ namespace UnityEngine
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(PlayerLoop.FindAll(type)).ToArray(); }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in PlayerLoop.FindAll(typeof(T))) list.Add((T)o);
-            return list.ToArray();
-        }
     }
 
     public sealed partial class GameObject : Object
@@ -275,7 +268,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
     }
 
     public partial class ScriptableObject : Object

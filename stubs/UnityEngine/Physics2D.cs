@@ -51,8 +51,6 @@ namespace UnityEngine
             set { Rigidbody2D r = Root; if (r == this) m_Velocity = value; else r.velocity = value; }
         }
 
-        public Vector2 position { get { return transform.position; } }
-
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {

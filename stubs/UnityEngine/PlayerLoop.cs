@@ -37,7 +37,6 @@ namespace UnityEngine
         #region Scenes and assets
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-        public static IEnumerable<string> SceneNames { get { return scenes.Keys; } }
 
         /// <summary>An asset Resources.Load gives by name, built on first use outside the scene.</summary>
         public static void RegisterAsset(string name, Func<Object> build) { assetFactories[name] = build; }

@@ -126,13 +126,7 @@ namespace UnityEngine
         internal static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original is Component ? ((Component)original).gameObject : original as GameObject;
-            if (source == null)
-            {
-                Object copy = (Object)Serialization.CloneValue(original, new Dictionary<Object, Object>(), 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject clone = null;
             PlayerLoop.Hold(() =>

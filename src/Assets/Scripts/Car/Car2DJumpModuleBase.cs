@@ -7,10 +7,8 @@ public class Car2DJumpModuleBase : Car2DModuleBase
     public float Angle;
     public ForceMode2D _forceMode = ForceMode2D.Force;
 
-    private List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-
+    // the car pushes its own bodies when it jumps (CarController.Jump)
     public void Init(List<Rigidbody2D> bodies)
     {
-        this.bodies = bodies;
     }
 }

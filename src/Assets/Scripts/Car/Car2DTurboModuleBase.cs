@@ -7,15 +7,13 @@ public class Car2DTurboModuleBase : Car2DModuleBase
     public float Angle;
     public Car2DBarrel _barrel = new Car2DBarrel();
 
-    private List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-
     public Car2DBarrel _Barrel
     {
         get { return _barrel; }
     }
 
+    // nothing in the game fires the turbo: its bodies are not kept
     public void Init(List<Rigidbody2D> bodies)
     {
-        this.bodies = bodies;
     }
 }
