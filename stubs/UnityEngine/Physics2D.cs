@@ -115,9 +115,30 @@ namespace UnityEngine
         internal override Shape GetShape() { return Shape.Polygon(Array.ConvertAll(points, Point), false); }
     }
 
+    // A joint keeps its body, while enabled, where the body sat on the connected body when the two were joined.
     public partial class Joint2D : Behaviour
     {
-        public Rigidbody2D connectedBody;
+        [NonSerialized] Rigidbody2D m_ConnectedBody;
+        [NonSerialized] Vector3 m_ConnectedAnchor;
+
+        public Rigidbody2D connectedBody
+        {
+            get { return m_ConnectedBody; }
+            set
+            {
+                m_ConnectedBody = value;
+                if (value != null) m_ConnectedAnchor = value.transform.InverseTransformPoint(transform.position);
+            }
+        }
+
+        void OnEnable() { Hold(); }
+
+        void Update() { Hold(); }
+
+        void Hold()
+        {
+            if (m_ConnectedBody != null) transform.position = m_ConnectedBody.transform.TransformPoint(m_ConnectedAnchor);
+        }
     }
 
     public sealed partial class SliderJoint2D : Joint2D { }

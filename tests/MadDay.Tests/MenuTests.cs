@@ -115,7 +115,7 @@ namespace MadDay.Tests
                 s.Set("Progress.cars[0].armorActLev", 3);
                 s.Set("Progress.tutorial.isRaceShown", true);
                 s.Call("GameEnergy", "AddFuel", -20);
-                s.Run("click _settingsBtn", "click _resetBtn", "click _resetBtnNo");
+                s.Run("click _settingsBtn", "click _musicBtn", "click _resetBtn", "click _resetBtnNo");
                 string settings = s.Show("_settingsContent");
                 Assert.Contains("_resetBtn [button]", settings);
                 Assert.DoesNotContain("_resetBtnYes", settings);
@@ -127,6 +127,8 @@ namespace MadDay.Tests
                 Assert.Equal(0, s.Get("Progress.cars[0].armorActLev"));
                 Assert.Equal(false, s.Get("Progress.tutorial.isRaceShown"));
                 Assert.Equal(50, s.Get("GameEnergy.GetEnergy"));
+                Assert.Equal(false, s.Get("Progress.settings.isMusic"));
+                Assert.Equal(false, s.Get("Audio.musicEnabled"));
                 string saved = File.ReadAllText(s.PrefsPath);
                 Assert.Contains("&lt;currency&gt;0&lt;/currency&gt;", saved);
                 Assert.Contains("&lt;fuel&gt;50&lt;/fuel&gt;", saved);

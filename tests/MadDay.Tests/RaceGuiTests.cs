@@ -32,6 +32,12 @@ namespace MadDay.Tests
 
         static int Int(GameSession s, string path) { return Convert.ToInt32(s.Get(path)); }
 
+        // the race's coins as the result window adds them: distance, enemies, collected
+        static int Coins(GameSession s)
+        {
+            return Int(s, "RaceLogic.instance.distanceCoins") + Int(s, "RaceLogic.instance.enemyKilledCoins") + Int(s, "RaceLogic.instance.collectedCoins");
+        }
+
         static float CarX(GameSession s) { return Convert.ToSingle(s.Get("RaceLogic.instance.car.transform.position.x")); }
 
         static float X(GameSession s, string path) { return Convert.ToSingle(GameSession.Member(GameSession.Member(GameSession.Member(s.Find(path), "transform"), "position"), "x")); }
@@ -52,6 +58,7 @@ namespace MadDay.Tests
             {
                 s.Run("frames 150");
                 Cheat(s, "Die Car");
+                Assert.Equal(Coins(s).ToString(), s.Text("GUIView/_currencyText"));
                 s.Run("frames 20");
                 Assert.False((bool)s.Get("RaceLogic.instance.player.IsInCar"));
                 Assert.False(s.Shown("_revivePanel"));
@@ -80,6 +87,7 @@ namespace MadDay.Tests
                 Assert.Equal((enemy + distance + collected).ToString(), s.Text("_totalText"));
                 Assert.Equal("DAY 1", s.Text("_dayText"));
                 Assert.Equal(currency + enemy + distance + collected, Int(s, "Progress.game.currency"));
+                Assert.Contains("Facebook: not logged in, nothing posted", s.Run("click _shareBtn"));
                 Assert.Equal(1, Int(s, "Progress.statistics.deathsCount"));
                 Assert.True(Int(s, "Progress.statistics.distanceMaxReached") > 0);
                 Assert.True(Fill(s, "_tripResult/_distanceFill") > 0f);
@@ -99,7 +107,7 @@ namespace MadDay.Tests
                 Cheat(s, "Die Car");
                 s.Run("frames 2");
                 Assert.True(s.Shown("_revivePanel"));
-                Assert.Equal(s.Get("RaceLogic.instance.allCoins").ToString(), s.Text("_revivePanel/_revivePriceText"));
+                Assert.Equal(Coins(s).ToString(), s.Text("_revivePanel/_revivePriceText"));
                 Assert.Equal("1", s.Text("_revivePanel/_reviveText"));
                 s.Run("click _revivePanel/_reviveBtn");
                 Assert.False(s.Shown("_revivePanel"));
@@ -230,30 +238,45 @@ namespace MadDay.Tests
             }
         }
 
-        [Fact]
-        public void J29_LeaderboardTutorialAfterTheCount()
+        // A Facebook file with three friends and their best distances.
+        static string FacebookFile()
         {
-            using (GameSession s = Race())
+            string file = Path.Combine(Path.GetTempPath(), "madday-fb-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file, "<facebook><friend id=\"101\" name=\"ANNA\" score=\"400\"/><friend id=\"102\" name=\"BORIS\" score=\"3000\"/>"
+                + "<friend id=\"103\" name=\"CARLA\" score=\"5000\"/></facebook>");
+            return file;
+        }
+
+        [Fact]
+        public void J29_LeaderboardTutorialAfterTheCountLogsIn()
+        {
+            string file = FacebookFile();
+            try
             {
-                Cheat(s, "Die Car");
-                s.Run("frames 5");
-                Cheat(s, "Die Bob");
-                Until(s, "_resultPanel", 90);
-                Assert.False(s.Shown("TutorialFBLeaderboard/window"));
-                Until(s, "TutorialFBLeaderboard/window", 250);
-                Assert.NotEqual("", s.Text("_totalText"));
-                s.Run("click TutorialFBLeaderboard/window/btnClose");
-                Assert.False(s.Shown("TutorialFBLeaderboard/window"));
-                Assert.Equal(true, s.Get("Progress.tutorial.isLeaderboardShown"));
+                using (GameSession s = Race(1, true, new Dictionary<string, string> { { "MADDAY_FACEBOOK", file } }))
+                {
+                    Cheat(s, "Die Car");
+                    s.Run("frames 5");
+                    Cheat(s, "Die Bob");
+                    Until(s, "_resultPanel", 90);
+                    Assert.False(s.Shown("TutorialFBLeaderboard/window"));
+                    Until(s, "TutorialFBLeaderboard/window", 250);
+                    Assert.NotEqual("", s.Text("_totalText"));
+                    Assert.False(s.Shown("Leaderboard/ConnectButtons"));
+                    s.Run("click TutorialFBLeaderboard/window/btnLoginTutorial", "frames 2");
+                    Assert.False(s.Shown("TutorialFBLeaderboard/window"));
+                    Assert.Equal(true, s.Get("Progress.tutorial.isLeaderboardShown"));
+                    string board = s.Show("Leaderboard/content");
+                    foreach (string name in new[] { "CARLA", "BORIS", "ANNA", "YOU" }) Assert.Contains("\"" + name + "\"", board);
+                }
             }
+            finally { File.Delete(file); }
         }
 
         [Fact]
         public void J30_LeaderboardAndAvatarsFromFacebookFriends()
         {
-            string file = Path.Combine(Path.GetTempPath(), "madday-fb-" + Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(file, "<facebook><friend id=\"101\" name=\"ANNA\" score=\"400\"/><friend id=\"102\" name=\"BORIS\" score=\"3000\"/>"
-                + "<friend id=\"103\" name=\"CARLA\" score=\"5000\"/></facebook>");
+            string file = FacebookFile();
             try
             {
                 using (GameSession s = new GameSession("Trip", null, new Dictionary<string, string> { { "MADDAY_FACEBOOK", file } }))
@@ -301,9 +324,13 @@ namespace MadDay.Tests
                 s.Run("load Trip", "frames 150");
                 Assert.True(s.Shown("_progressPanel/_bestThumb"));
 
+                // a part that steps up for one frame and back (the distance on a skipped pattern's end) leaves no coins behind
+                int distance = Int(s, "RaceLogic.instance.distanceCoins");
+                s.Set("RaceLogic.instance.distanceCoins", distance + 20);
+                s.Set("RaceLogic.instance.distanceCoins", distance);
                 s.Set("RaceLogic.instance.collectedCoins", Int(s, "RaceLogic.instance.collectedCoins") + 7);
                 s.Set("RaceLogic.instance.enemyKilledCoins", Int(s, "RaceLogic.instance.enemyKilledCoins") + 30);
-                int sum = Int(s, "RaceLogic.instance.distanceCoins") + Int(s, "RaceLogic.instance.collectedCoins") + Int(s, "RaceLogic.instance.enemyKilledCoins");
+                int sum = Coins(s);
                 Assert.Equal(sum, Int(s, "RaceLogic.instance.allCoins"));
                 Assert.Equal(sum.ToString(), s.Text("_currencyText"));
 

@@ -9,7 +9,7 @@ namespace MadDay.Tests
     /// <summary>Jobs J20 to J25 and J27 (the race: level, car and player, weapons, collectibles, enemies, bosses,
     /// endless) and the rules under them: LevelGenerator's distance, the skipping of beaten bosses, weapon and health.
     /// The level is src/Assets/Levels/Trip.xml: start_01 (-80..120), tutorial_01 (looped on the first race),
-    /// main_01 (static enemy at 290), main_02 (the house at 640/646, repair at 620, berserk at 720), main_03
+    /// main_01 (static enemy at 290), main_02 (the house: out at 640, in at its door at 643; repair at 620, berserk at 720), main_03
     /// (triple rockets), the boss pattern, ... each pattern 400 long.</summary>
     public class RaceTests
     {
@@ -96,6 +96,7 @@ namespace MadDay.Tests
             using (GameSession s = Race())
             {
                 float y = F(s, "RaceLogic.instance.car.transform.position.y");
+                float seat = F(s, "RaceLogic.instance.player.transform.position.x") - CarX(s);
                 s.Run("click _jumpBtn", "frames 10");
                 Assert.True(F(s, "RaceLogic.instance.car.transform.position.y") > y + 1f);
                 s.Run("click _jumpBtn");
@@ -130,6 +131,8 @@ namespace MadDay.Tests
                 s.Run("key I", "frames 30");
                 Assert.True((bool)s.Get("RaceLogic.instance.player.IsInCar"));
                 Assert.True(CarX(s) > carX + 5f, "the car drives again");
+                s.Run("frames 270");
+                Assert.Equal(seat, F(s, "RaceLogic.instance.player.transform.position.x") - CarX(s), 2);
             }
         }
 

@@ -10,7 +10,7 @@ namespace MadDay.Tests
     /// <summary>Jobs J5, J6, J7, J17 (restore, Facebook, Game Center, mail and friends) and the service rules they rest on.</summary>
     public class ServicesTests : IDisposable
     {
-        string facebookFile;
+        string facebookFile, startLog;
 
         public void Dispose() { if (facebookFile != null) File.Delete(facebookFile); }
 
@@ -31,7 +31,7 @@ namespace MadDay.Tests
             }
             if (offline) env["MADDAY_OFFLINE"] = "1";
             GameSession s = new GameSession("StartUp", null, env);
-            s.Run("frames 200");
+            startLog = s.Run("frames 200");
             Assert.True(s.Shown("MenuView"), "menu not reached");
             return s;
         }
@@ -79,23 +79,6 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J6_ShareFromTheRaceResultPostsTheBestDistance()
-        {
-            using (GameSession s = Start())
-            {
-                s.Set("Progress.tutorial.isRaceShown", true);
-                s.Set("Progress.statistics.distanceMaxReached", 1234);
-                s.Run("load Trip", "frames 300");
-                s.Call("MadDayCheats", "CreateCheats");
-                s.Run("click Die Car", "frames 30");
-                s.Call("MadDayCheats", "CreateCheats");
-                s.Run("click Die Bob", "frames 200");
-                int best = Convert.ToInt32(s.Get("Progress.statistics.distanceMaxReached"));
-                Assert.Contains("Facebook: posted \"I've reached " + best + " meters of distance playing #MadDay\"", s.Run("click _shareBtn"));
-            }
-        }
-
-        [Fact]
         public void J6_OfflineLogInFailsWithTheConnectionDialog()
         {
             using (GameSession s = Start(Friends, true))
@@ -126,6 +109,7 @@ namespace MadDay.Tests
         {
             using (GameSession s = Start(null, true))
             {
+                Assert.Contains("GameCenter: no connection, not signed in", startLog);
                 string log = s.Run("click _achButton", "frames 2");
                 Assert.DoesNotContain("GameCenter achievements", log);
                 Assert.Contains("NO CONNECTION", s.Show("_panelConnection"));
@@ -152,7 +136,7 @@ namespace MadDay.Tests
             {
                 Assert.Contains("\"2\"", s.Show("Counter 1/Marker/Text"));
                 int fuel = Convert.ToInt32(s.Get("GameEnergy.GetEnergy"));
-                s.Run("click _mailBtn", "frames 2");
+                s.Run("click Mail", "frames 2");
                 string list = s.Show("_panelMessage");
                 Assert.Contains("\"YOU GOT A GIFT\"", list);
                 Assert.Contains("\"ANNA\"", list);
@@ -163,6 +147,7 @@ namespace MadDay.Tests
                 Assert.Equal(fuel + 5, Convert.ToInt32(s.Get("GameEnergy.GetEnergy")));
                 Assert.False(s.Shown("_panelMessage"));
                 Assert.False(s.Shown("Counter 1"));
+                Assert.Contains("not clickable", s.Run("click Mail"));
             }
         }
 

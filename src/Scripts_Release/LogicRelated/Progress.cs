@@ -130,7 +130,6 @@ public class Progress : ProgressBase<Progress>
     public void Reset()
     {
         p_game = new Game();
-        p_settings = new Settings();
         p_statistics = new Statistics();
         p_tutorial = new Tutorial();
         p_premium = new Premium();

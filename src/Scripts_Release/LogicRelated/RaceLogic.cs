@@ -44,10 +44,11 @@ public class RaceLogic : MonoBehaviour
         }
         set
         {
-            if (value > _collectedCoins)
-                allCoins += value - _collectedCoins;
-
+            int previous = _collectedCoins;
             _collectedCoins = value;
+
+            if (value > previous)
+                allCoins += value - previous;
         }
     }
 
@@ -59,10 +60,11 @@ public class RaceLogic : MonoBehaviour
         }
         set
         {
-            if (value > _enemmyKilledCoins)
-                allCoins += value - _enemmyKilledCoins;
-
+            int previous = _enemmyKilledCoins;
             _enemmyKilledCoins = value;
+
+            if (value > previous)
+                allCoins += value - previous;
         }
     }
 
@@ -74,10 +76,11 @@ public class RaceLogic : MonoBehaviour
         }
         set
         {
-            if (value > _distanceCoins)
-                allCoins += value - _distanceCoins;
-
+            int previous = _distanceCoins;
             _distanceCoins = value;
+
+            if (value > previous)
+                allCoins += value - previous;
         }
     }
 
@@ -89,7 +92,7 @@ public class RaceLogic : MonoBehaviour
         }
         set
         {
-            _allCoins = value;
+            _allCoins = distanceCoins + enemyKilledCoins + collectedCoins;
 
             p_instance.guiLogic.SetCurrencyValue(_allCoins);
         }

@@ -5,9 +5,9 @@
 // the controls (fire, jump) and the boosters, whose repair and berserk buttons sit in the boosters panel and
 // whose revive button sits in the revive panel. TutorialGUI (jump and shoot prompts) and TutorialBoosters.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static MadDay.Host.GarageScene;
 
 namespace MadDay.Host
 {
@@ -64,8 +64,7 @@ namespace MadDay.Host
             Label(Get<Button>(view, "_resultRestartBtn"), "RESTART");
             Move(v, resultPanel.transform, "_enemyText", "_distanceText", "_collectedText", "_totalText", "_dayText",
                 "_tripResult", "_endlessResult", "_shareBtn", "_fuelBtn", "_resultHomeBtn", "_resultRestartBtn");
-            Leaderboard(resultPanel.transform);
-            LeaderboardTutorial(view, resultPanel.transform);
+            LeaderboardTutorial(view, resultPanel.transform, Leaderboard(resultPanel.transform));
 
             IGUIContainer container = new GameObject("IGUIContainer", typeof(RectTransform)).AddComponent<IGUIContainer>();
             container.transform.SetParent(canvas.transform, false);
@@ -103,8 +102,8 @@ namespace MadDay.Host
             foreach (GameObject panel in new[] { boosterPanel, revivePanel, pausePanel, resultPanel }) panel.SetActive(false);
         }
 
-        // FBScrollPanel (the result's leaderboard) with its content, buttons and item prefab.
-        static void Leaderboard(Transform parent)
+        // FBScrollPanel (the result's leaderboard) with its content, buttons (its log-in in ConnectButtons) and item prefab.
+        static FBScrollPanel Leaderboard(Transform parent)
         {
             GameObject go = new GameObject("Leaderboard", typeof(RectTransform));
             go.transform.SetParent(parent, false);
@@ -116,7 +115,8 @@ namespace MadDay.Host
             Wiring.Fill(scroll);
             Label(scroll.btnLogin, "LOG IN");
             Label(scroll.btnInvite, "SEND TO ALL");
-            Label(scroll.btnLoginTutorial, "CONNECT");
+            scroll.btnLogin.transform.SetParent(Wiring.Child(go.transform, "ConnectButtons").transform, false);
+            return scroll;
         }
 
         // A leaderboard line: Number, Name, Distance, mask/Avatar, send_btn and send_enable.
@@ -132,17 +132,22 @@ namespace MadDay.Host
         }
 
         // TutorialFBLeaderboard: a blocker that darkens after the result's count, then its window with a log-in
-        // button and a close button (CloseWindow, as the scene's button event).
-        static void LeaderboardTutorial(GUIView view, Transform parent)
+        // button (the leaderboard's btnLoginTutorial) and a close button (CloseWindow, as the scene's button event);
+        // it hides the leaderboard's ConnectButtons.
+        static void LeaderboardTutorial(GUIView view, Transform parent, FBScrollPanel scroll)
         {
             TutorialFBLeaderboard t = new GameObject("TutorialFBLeaderboard", typeof(RectTransform)).AddComponent<TutorialFBLeaderboard>();
             t.transform.SetParent(parent, false);
             t.gui = view;
+            t.btnLogin = scroll.btnLoginTutorial;
+            t.btnfConnectTutorial = t.btnLogin.gameObject;
+            t.btnfConnectHightScores = scroll.btnLogin.transform.parent.gameObject;
             Wiring.Fill(t);
             t.blocker.color = new Color(0, 0, 0, 0);
             t.blocker.gameObject.SetActive(false);
             Label(t.btnLogin, "LOG IN");
-            Move(t.transform, t.window.transform, "btnLogin", "fbRewardText");
+            t.btnLogin.transform.SetParent(t.window.transform, false);
+            Move(t.transform, t.window.transform, "fbRewardText");
             Button close = (Button)Wiring.Placeholder(typeof(Button), "btnClose", t.window.transform);
             Label(close, "X");
             close.onClick.AddListener(t.CloseWindow);
@@ -171,21 +176,6 @@ namespace MadDay.Host
         static void Label(Button button, string text)
         {
             button.GetComponentInChildren<Text>().text = text;
-        }
-
-        static void Move(Transform from, Transform to, params string[] names)
-        {
-            foreach (string n in names) from.Find(n).SetParent(to, false);
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-        }
-
-        static T Get<T>(object target, string field)
-        {
-            return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
         }
     }
 }

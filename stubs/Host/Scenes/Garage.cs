@@ -1,6 +1,7 @@
-// Stand-in for the Unity scene Garage: GarageLogic with its preloader, GarageView (the mail object's Mail / Counter 1/Marker/Text, the
-// candies text in its own panel), UpgradesView, CustomizationView and PremiumView with their buttons inside the
-// panels they open, the CarSpawnPoint, Bob (the PlayerShopSkiner the customization dresses) and QuitGame.
+// Stand-in for the Unity scene Garage: GarageLogic with its preloader, GarageView (the mail object's Mail, which is
+// _mailBtn, and Counter 1/Marker/Text; the candies text in its own panel), UpgradesView, CustomizationView and
+// PremiumView with their buttons inside the panels they open, the CarSpawnPoint, Bob (the PlayerShopSkiner the
+// customization dresses) and QuitGame.
 // Panels start hidden; the garage opens them.
 using System.Collections.Generic;
 using System.Reflection;
@@ -45,7 +46,7 @@ namespace MadDay.Host
             GameObject go = new GameObject("GarageView", typeof(RectTransform));
             GarageView view = go.AddComponent<GarageView>();
             GameObject mail = Wiring.Child(go.transform, "_mailObj");
-            Wiring.Placeholder(typeof(Button), "Mail", mail.transform);
+            Set(view, "_mailBtn", Wiring.Placeholder(typeof(Button), "Mail", mail.transform));
             Transform marker = Wiring.Child(Wiring.Child(mail.transform, "Counter 1").transform, "Marker").transform;
             Wiring.Child(marker, "Text").AddComponent<Text>();
             Set(view, "_mailObj", mail);

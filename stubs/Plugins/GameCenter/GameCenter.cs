@@ -1,5 +1,5 @@
 // Stand-in for the Game Center / Google Play Games plugin: keeps the best value reported to each achievement
-// check and leaderboard for the session and logs them when shown; nothing is sent.
+// check and leaderboard for the session and logs them when shown; nothing is sent. Offline it does not sign in.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -13,7 +13,7 @@ public class GameCenter
 
     public void Init()
     {
-        Debug.Log("GameCenter: signed in");
+        Debug.Log(Application.internetReachability == NetworkReachability.NotReachable ? "GameCenter: no connection, not signed in" : "GameCenter: signed in");
     }
 
     public void CheckDriver(int value) { Keep(achievements, "Driver", value); }

@@ -1,5 +1,6 @@
 // Stand-in for the Lorvizo Facebook plugin (login, friends' scores, gifts, posts); nothing goes online.
-// LogIn signs in the local player (FBLeaderboardSettings.DefaultPlayerName; with MADDAY_OFFLINE set it fails).
+// LogIn signs in the local player (FBLeaderboardSettings.DefaultPlayerName; with MADDAY_OFFLINE set it fails);
+// posts need a signed-in player, posts and requests the connection; scores answer on the next frame.
 // Friends, their best distances and their requests to the player come from the XML file named by the
 // environment variable MADDAY_FACEBOOK (unset: no friends), read at each LogIn:
 //   <facebook>
@@ -74,7 +75,7 @@ namespace Lorvizo.Social
                 if (OnUserLoggedIn != null) OnUserLoggedIn(false);
                 return;
             }
-            CurrentUser = User("me", FBLeaderboardSettings.Instance.DefaultPlayerName, 0);
+            CurrentUser = User("me", FBLeaderboardSettings.Instance.DefaultPlayerName, CurrentUser != null ? CurrentUser.score : 0);
             CurrentUser.userIsPlayer = true;
             users = new List<FBUser> { CurrentUser };
             FBMail.received.Clear();
@@ -114,9 +115,21 @@ namespace Lorvizo.Social
             Debug.Log("Facebook: logged out");
         }
 
+        // the real request answers later: the scores come on the next frame
         public static void LoadAppScores()
         {
-            if (OnScoresLoaded != null) OnScoresLoaded(users);
+            GameObject request = new GameObject("FBScoresRequest");
+            UnityEngine.Object.DontDestroyOnLoad(request);
+            request.AddComponent<ScoresRequest>();
+        }
+
+        class ScoresRequest : MonoBehaviour
+        {
+            void Update()
+            {
+                Destroy(gameObject);
+                if (OnScoresLoaded != null) OnScoresLoaded(users);
+            }
         }
 
         public static void LoadAppRequests()
@@ -136,6 +149,11 @@ namespace Lorvizo.Social
 
         public static void PostToFacebook(string text)
         {
+            if (!IsUserLoggedIn || Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                Debug.Log("Facebook: " + (IsUserLoggedIn ? "no connection" : "not logged in") + ", nothing posted");
+                return;
+            }
             Debug.Log("Facebook: posted \"" + text + "\"");
         }
 
