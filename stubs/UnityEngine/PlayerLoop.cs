@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's loop: the live objects, the lifecycle messages (Awake, OnEnable, Start,
-// Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause/Quit), frames of simulated time, scenes and
+// Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit), frames of simulated time, scenes and
 // assets. The host (stubs/Host) and the tests drive it; the game's code never calls it.
 using System;
 using System.Collections.Generic;
@@ -318,8 +318,6 @@ namespace UnityEngine
 
         /// <summary>KeyCode pressed for the next frame.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
-
-        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
 
         public static void ApplicationQuit()
         {

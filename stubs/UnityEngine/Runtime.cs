@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime = PlayerLoop.FrameTime;
         public static int frameCount { get; private set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
             unscaledDeltaTime = PlayerLoop.FrameTime;
             deltaTime = PlayerLoop.FrameTime * scale;
             time += deltaTime;
-            unscaledTime += unscaledDeltaTime;
             realtimeSinceStartup += unscaledDeltaTime;
         }
     }
@@ -175,7 +173,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static string GetString(string key, string defaultValue = "")
         {
             string v;

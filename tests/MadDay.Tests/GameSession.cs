@@ -75,22 +75,26 @@ namespace MadDay.Tests
             return go.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(go, new object[] { FindType(type) });
         }
 
-        /// <summary>A member path such as "transform.position.x" from an object of the game.</summary>
+        /// <summary>A member path such as "transform.position.x" or "items[2]" from an object of the game (from a Type: its
+        /// static members), found on the type or the nearest base type that declares it.</summary>
         public static object Member(object o, string path)
         {
-            foreach (string name in path.Split('.'))
+            foreach (string part in path.Split('.'))
             {
-                object next = null;
+                int open = part.IndexOf('[');
+                string name = open < 0 ? part : part.Substring(0, open);
+                Type type = o as Type ?? o.GetType();
+                object instance = o is Type ? null : o;
                 bool found = false;
-                for (Type t = o.GetType(); t != null && !found; t = t.BaseType)
+                for (Type t = type; t != null && !found; t = t.BaseType)
                 {
                     FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
                     PropertyInfo p = f == null ? t.GetProperty(name, All | BindingFlags.DeclaredOnly) : null;
-                    if (f != null) { next = f.GetValue(o); found = true; }
-                    else if (p != null) { next = p.GetValue(o); found = true; }
+                    if (f != null) { o = f.GetValue(instance); found = true; }
+                    else if (p != null) { o = p.GetValue(instance); found = true; }
                 }
-                if (!found) throw new MissingMemberException(o.GetType().Name, name);
-                o = next;
+                if (!found) throw new MissingMemberException(type.Name, name);
+                if (open >= 0) o = ((System.Collections.IList)o)[int.Parse(part.Substring(open + 1, part.Length - open - 2))];
             }
             return o;
         }
@@ -113,17 +117,9 @@ namespace MadDay.Tests
         /// <summary>A static member path such as "Progress.game.currency" or "UnityEngine.Time.timeScale".</summary>
         public object Get(string path)
         {
-            object target;
-            string[] members = Resolve(path, out target);
-            Type type = target as Type;
-            object value = null;
-            foreach (string m in members)
-            {
-                value = Member(type, ReferenceEquals(type, target) ? null : target, m);
-                target = value;
-                type = value == null ? null : value.GetType();
-            }
-            return value;
+            object type;
+            string[] members = Resolve(path, out type);
+            return Member(type, string.Join(".", members));
         }
 
         public void Set(string path, object value)
@@ -176,23 +172,6 @@ namespace MadDay.Tests
                 return rest;
             }
             throw new ArgumentException("no type in " + path);
-        }
-
-        static object Member(Type type, object instance, string name)
-        {
-            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-            if (name.EndsWith("]"))
-            {
-                int open = name.IndexOf('[');
-                object list = Member(type, instance, name.Substring(0, open));
-                int index = int.Parse(name.Substring(open + 1, name.Length - open - 2));
-                return ((System.Collections.IList)list)[index];
-            }
-            FieldInfo f = type.GetField(name, all);
-            if (f != null) return f.GetValue(instance);
-            PropertyInfo p = type.GetProperty(name, all);
-            if (p != null) return p.GetValue(instance);
-            throw new MissingMemberException(type.Name, name);
         }
 
         static object Convert(object value, Type to)

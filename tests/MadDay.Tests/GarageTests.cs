@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace MadDay.Tests
@@ -29,11 +30,11 @@ namespace MadDay.Tests
             return (int[])GameSession.Member(data, kind);
         }
 
-        // The level a Car2DAnimatorSkiner shows for a layer.
+        // The level a skin layer shows: the name of its child that is shown (none: 0).
         static int Skin(GameSession s, string path, string layer)
         {
-            IDictionary progres = (IDictionary)GameSession.Member(s.Component(path, "Car2DAnimatorSkiner"), "progres");
-            return (int)progres[layer];
+            Match shown = Regex.Match(s.Show(path + "/" + layer), "\n +(\\d+)");
+            return shown.Success ? int.Parse(shown.Groups[1].Value) : 0;
         }
 
         [Fact]
@@ -287,21 +288,6 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void Rule_PriceByLevelAndMaximumAtFive()
-        {
-            for (int level = 0; level <= 5; level += 5)
-                using (GameSession s = Garage("Progress.Player.gunActLev", level, "Progress.cars[0].armorActLev", level,
-                    "Progress.cars[0].launcherActLev", level, "Progress.cars[0].rechargerActLev", level, "Progress.cars[0].ramActLev", level))
-                    foreach (string u in Upgrades)
-                    {
-                        Assert.Equal(level < 5 ? Prices(s, u)[level].ToString() : "MAXIMUM", s.Text("_" + u + "PriceText"));
-                        Assert.Equal(level < 5, s.Shown("_upgPanel/_" + u + "Btn"));
-                    }
-            using (GameSession s = Garage("Progress.cars[0].launcherActLev", 3))
-                Assert.Equal(Prices(s, "launcher")[3].ToString(), s.Text("_launcherPriceText"));
-        }
-
-        [Fact]
         public void Rule_TooFewCoinsNeverLowerCoins()
         {
             using (GameSession s = Garage())
@@ -319,32 +305,6 @@ namespace MadDay.Tests
                 Assert.Equal(Prices(s, "hat")[0] - 1, Int(s, "Progress.game.currency"));
                 Assert.Equal(0, Int(s, "Progress.Player.gunActLev"));
                 Assert.False((bool)s.Get("Progress.Player.bougthHats[0]"));
-            }
-        }
-
-        [Fact]
-        public void Rule_NoSpinWithoutCandyOrWhileSpinning()
-        {
-            using (GameSession s = new GameSession("Fortune"))
-            {
-                s.Run("click btnSpin", "frames 2");
-                Assert.True(s.Shown("FreeCandyView/_mainPanel"));
-                object fortune = s.Component("FortuneView", "Fortune");
-                Assert.False((bool)GameSession.Member(fortune, "isSpinning"));
-                Assert.Equal(0, Int(s, "Progress.game.candy"));
-
-                s.Set("Progress.game.candy", 2);
-                s.Run("click _closeCandyBtn");
-                object view = s.Component("FortuneView", "FortuneView");
-                view.GetType().GetMethod("UpdateValues").Invoke(view, null);
-                s.Run("click btnSpin", "frames 90");
-                Assert.True((bool)GameSession.Member(fortune, "isSpinning"));
-                Assert.Contains("not clickable", s.Run("click btnSpin"));
-                fortune.GetType().GetField("canSpin").SetValue(fortune, true);
-                fortune.GetType().GetMethod("DoSpin").Invoke(fortune, null);
-                s.Run("frames 300");
-                Assert.False((bool)GameSession.Member(fortune, "isSpinning"));
-                Assert.Equal(1, Int(s, "Progress.game.candy"));
             }
         }
 

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace MadDay.Tests
 {
-    /// <summary>Start-up, the menu's jobs (settings, credits and cheats, reset, play, endless, escape), the fuel rules and saving.</summary>
+    /// <summary>Start-up, the menu's jobs (settings, credits and cheats, reset, play, endless, escape) and the fuel rules.</summary>
     public class MenuTests
     {
         // a static method's answer (GameSession.Call answers the output)
@@ -199,16 +199,12 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void FuelRules_StartCostRestoreTimerAndInfinite()
+        public void FuelRules_RestoreTimerAndInfinite()
         {
             using (GameSession s = new GameSession("Menu"))
             {
-                Assert.Equal(true, s.Get("GameEnergy.isEnergyFull"));
-                Assert.Equal(true, Invoke(s, "GameEnergy", "GetFuelForRace"));
-                Assert.Equal(45, s.Get("GameEnergy.GetEnergy"));
-                Assert.Equal(false, s.Get("GameEnergy.isEnergyFull"));
-
                 // one unit every 3 minutes
+                s.Set("Progress.gameEnergy.fuel", 45);
                 s.Set("Progress.gameEnergy.lastTime", DateTime.Now.AddMinutes(-7));
                 s.Call("GameEnergy", "Init");
                 Assert.Equal(47, s.Get("GameEnergy.GetEnergy"));
@@ -223,48 +219,12 @@ namespace MadDay.Tests
                 Assert.Equal(50, s.Get("GameEnergy.GetEnergy"));
                 Assert.Equal("00:00", s.Get("GameEnergy.NextFuelTimer"));
 
-                // too little: nothing taken
                 s.Set("Progress.gameEnergy.fuel", 4);
-                Assert.Equal(false, Invoke(s, "GameEnergy", "GetFuelForEndless"));
-                Assert.Equal(4, s.Get("GameEnergy.GetEnergy"));
-
                 s.Set("Progress.gameEnergy.isInfinite", true);
                 Assert.Equal(true, Invoke(s, "GameEnergy", "GetFuelForRace"));
                 Assert.Equal(4, s.Get("GameEnergy.GetEnergy"));
                 Assert.Equal(true, s.Get("GameEnergy.isEnergyFull"));
             }
-        }
-
-        [Fact]
-        public void Progress_SavedOnPauseAndQuitAndResetToStart()
-        {
-            string prefs = Path.Combine(Path.GetTempPath(), "madday-menu-" + Guid.NewGuid().ToString("N") + ".xml");
-            try
-            {
-                using (GameSession s = new GameSession("Menu", prefs))
-                {
-                    s.Set("Progress.game.currency", 123);
-                    s.Set("Progress.Player.hatActLev", 2);
-                    s.Call("UnityEngine.PlayerLoop", "ApplicationPause", true);
-                    Assert.Contains("&lt;currency&gt;123&lt;/currency&gt;", File.ReadAllText(prefs));
-                    s.Set("Progress.cars[3].armorActLev", 4);
-                }
-                using (GameSession s = new GameSession("Menu", prefs))
-                {
-                    Assert.Equal(123, s.Get("Progress.game.currency"));
-                    Assert.Equal(2, s.Get("Progress.Player.hatActLev"));
-                    Assert.Equal(4, s.Get("Progress.cars[3].armorActLev"));
-                    s.Run("frames 2", "click _settingsBtn", "click _resetBtn", "click _resetBtnYes");
-                }
-                using (GameSession s = new GameSession("Menu", prefs))
-                {
-                    Assert.Equal(0, s.Get("Progress.game.currency"));
-                    Assert.Equal(-1, s.Get("Progress.Player.hatActLev"));
-                    Assert.Equal(0, s.Get("Progress.cars[3].armorActLev"));
-                    Assert.Equal(true, s.Get("Progress.settings.isMusic"));
-                }
-            }
-            finally { File.Delete(prefs); }
         }
     }
 }

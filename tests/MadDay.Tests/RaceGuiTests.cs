@@ -40,6 +40,8 @@ namespace MadDay.Tests
 
         static float CarX(GameSession s) { return Convert.ToSingle(s.Get("RaceLogic.instance.car.transform.position.x")); }
 
+        static float PlayerX(GameSession s) { return Convert.ToSingle(s.Get("RaceLogic.instance.player.transform.position.x")); }
+
         static float X(GameSession s, string path) { return Convert.ToSingle(GameSession.Member(GameSession.Member(GameSession.Member(s.Find(path), "transform"), "position"), "x")); }
 
         static float Fill(GameSession s, string path) { return (float)GameSession.Member(s.Component(path, "UnityEngine.UI.Image"), "fillAmount"); }
@@ -59,7 +61,9 @@ namespace MadDay.Tests
                 s.Run("frames 150");
                 Cheat(s, "Die Car");
                 Assert.Equal(Coins(s).ToString(), s.Text("GUIView/_currencyText"));
+                float x = PlayerX(s);
                 s.Run("frames 20");
+                Assert.True(PlayerX(s) > x + 5f, "the player runs on");
                 Assert.False((bool)s.Get("RaceLogic.instance.player.IsInCar"));
                 Assert.False(s.Shown("_revivePanel"));
                 Assert.True(s.Shown("GUIView/_playerIcon"));

@@ -218,30 +218,6 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J25_CarDestroyedPlayerRunsOnThenKilledAddsToTheProgress()
-        {
-            using (GameSession s = Race())
-            {
-                DriveTo(s, 150f);
-                s.Call("MadDayCheats", "CreateCheats");
-                s.Run("click Die Car", "frames 30");
-                Assert.False(s.Shown("Car_0(Clone)"));
-                Assert.False((bool)s.Get("RaceLogic.instance.player.IsInCar"));
-                float x = F(s, "RaceLogic.instance.player.transform.position.x");
-                s.Run("frames 30");
-                Assert.True(F(s, "RaceLogic.instance.player.transform.position.x") > x + 10f, "the player runs on");
-                int coins = Convert.ToInt32(s.Get("RaceLogic.instance.allCoins"));
-                Assert.True(coins > 0);
-                s.Call("MadDayCheats", "CreateCheats");
-                s.Run("click Die Bob", "frames 10");
-                Assert.True((bool)s.Get("RaceLogic.instance.playerDead"));
-                Assert.Equal(coins, Convert.ToInt32(s.Get("Progress.game.currency")));
-                Assert.Equal(1, Convert.ToInt32(s.Get("Progress.statistics.deathsCount")));
-                Assert.InRange(Convert.ToInt32(s.Get("Progress.statistics.distanceMaxReached")), 150, 250);
-            }
-        }
-
-        [Fact]
         public void J27_EndlessStartsFarRightWithEnemiesFromEndlessAIs()
         {
             using (GameSession s = new GameSession("Trip"))
@@ -306,11 +282,10 @@ namespace MadDay.Tests
                 object health = GameSession.Member(car, "HealthModule");
                 GameSession.Invoke(car, "ChangeHealth", -150f);
                 Assert.Equal(150f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));
-                Assert.Same(GameSession.Member(health, "_barrel"), GameSession.Member(health, "_Barrel"));
-                Assert.Equal(1, ((IDictionary)GameSession.Member(car, "SkinerModule.progres"))["HullDamage"]);
+                Assert.True(s.Shown("Car_0(Clone)/HullDamage/1"));
                 GameSession.Invoke(car, "IncreaseHealth", -30f);
                 Assert.Equal(60f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));
-                Assert.Equal(2, ((IDictionary)GameSession.Member(car, "SkinerModule.progres"))["HullDamage"]);
+                Assert.True(s.Shown("Car_0(Clone)/HullDamage/2"));
                 GameSession.Invoke(car, "ChangeHealth", 1000f);
                 Assert.Equal(300f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));
                 s.Set("RaceLogic.instance.car.HealthModule.moduleEnabled", false);

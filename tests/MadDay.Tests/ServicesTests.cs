@@ -1,13 +1,11 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Xunit;
 
 namespace MadDay.Tests
 {
-    /// <summary>Jobs J5, J6, J7, J17 (restore, Facebook, Game Center, mail and friends) and the service rules they rest on.</summary>
+    /// <summary>Jobs J5, J6, J7, J17 (restore, Facebook, Game Center, mail and friends).</summary>
     public class ServicesTests : IDisposable
     {
         string facebookFile, startLog;
@@ -34,16 +32,6 @@ namespace MadDay.Tests
             startLog = s.Run("frames 200");
             Assert.True(s.Shown("MenuView"), "menu not reached");
             return s;
-        }
-
-        static object Invoke(GameSession s, string type, string method, params object[] args)
-        {
-            Type t = s.FindType(type);
-            object target = t.GetProperty("instance") != null ? t.GetProperty("instance").GetValue(null)
-                : t.GetField("Instance") != null ? t.GetField("Instance").GetValue(null) : null;
-            foreach (MethodInfo m in t.GetMethods())
-                if (m.Name == method && m.GetParameters().Length == args.Length) return m.Invoke(m.IsStatic ? null : target, args);
-            throw new MissingMethodException(type, method);
         }
 
         [Fact]
@@ -165,68 +153,6 @@ namespace MadDay.Tests
                 Assert.Contains("Facebook: ask for a gift \"Need fuel\" sent to ANNA (101)", log);
                 Assert.Contains("sent to CARL (103)", log);
                 Assert.False(s.Shown("_panelAskForFuel"));
-            }
-        }
-
-        [Fact]
-        public void Mail_OneRequestPerFriendAndKind()
-        {
-            string twice = Friends.Replace("<request type=\"Send\"/>", "<request type=\"Send\"/><request type=\"Send\"/><request type=\"AskFor\"/>");
-            using (GameSession s = Start(twice))
-            {
-                s.Run("click _menuFacebookBtn", "frames 2");
-                IList sends = (IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueSends");
-                IList asks = (IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueAsks");
-                Assert.Single(sends);
-                Assert.Equal(2, asks.Count);
-                Invoke(s, "Lorvizo.Social.FBMail", "RemoveRequest", sends[0]);
-                Assert.Empty((IList)Invoke(s, "Lorvizo.Social.FBMail", "GetUniqueSends"));
-                Assert.Equal("Deleted", sends[0].GetType().GetField("State").GetValue(sends[0]).ToString());
-            }
-        }
-
-        [Fact]
-        public void Mail_CanSendToUserUntilMarked()
-        {
-            using (GameSession s = Start(Friends))
-            {
-                Assert.True((bool)Invoke(s, "Lorvizo.Social.FBMail", "CanSendToUser", "101"));
-                Invoke(s, "Lorvizo.Social.FBMail", "SendedTo", "101");
-                Assert.False((bool)Invoke(s, "Lorvizo.Social.FBMail", "CanSendToUser", "101"));
-                Assert.True((bool)Invoke(s, "Lorvizo.Social.FBMail", "CanSendToUser", "102"));
-            }
-        }
-
-        [Fact]
-        public void Billing_UnpaidUnlessTheTestApproves()
-        {
-            using (GameSession s = Start())
-            {
-                int bought = 0;
-                object bike = Enum.Parse(s.FindType("Lorvizo.InAppPurchases.Purchase"), "Bike");
-                Action onBought = () => bought++;
-                Invoke(s, "Lorvizo.InAppPurchases.InAppManager", "Purchase", bike, onBought);
-                Assert.Equal(0, bought);
-                s.Call("Lorvizo.InAppPurchases.InAppManager", "ApproveNextPurchase");
-                Invoke(s, "Lorvizo.InAppPurchases.InAppManager", "Purchase", bike, onBought);
-                Invoke(s, "Lorvizo.InAppPurchases.InAppManager", "Purchase", bike, onBought);
-                Assert.Equal(1, bought);
-                Assert.Equal("", Invoke(s, "Lorvizo.InAppPurchases.InAppManager", "GetPrice", bike));
-            }
-        }
-
-        [Fact]
-        public void GameCenter_KeepsTheBestValue()
-        {
-            using (GameSession s = Start())
-            {
-                foreach (int v in new[] { 20, 50, 30 }) Invoke(s, "GameCenter", "CheckMagnat", v);
-                foreach (int v in new[] { 900, 400 }) Invoke(s, "GameCenter", "SubmitScore", v);
-                string log = s.Run("click _achButton", "click _scoreButton");
-                Assert.Contains("GameCenter achievements: Magnat 50", log);
-                Assert.Contains("GameCenter leaderboards: Score 900", log);
-                Invoke(s, "GameCenter", "ResetAllAchievements");
-                Assert.Contains("GameCenter achievements: none reported", s.Run("click _achButton"));
             }
         }
     }

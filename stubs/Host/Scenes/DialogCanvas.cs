@@ -2,9 +2,9 @@
 // all hidden at start. The messages panel holds MessagesScroll and the ask-for-fuel panel AskFriendsScroll, so
 // each starts when its panel opens; their item prefabs hold the children the scrolls look up by name.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static MadDay.Host.GarageScene;
 
 namespace MadDay.Host
 {
@@ -91,11 +91,6 @@ namespace MadDay.Host
             Wiring.Child(toggle.transform, "Check").SetActive(false);
             Wiring.Child(item.transform, "Check").SetActive(false);
             return item;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }

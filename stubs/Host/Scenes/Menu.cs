@@ -4,9 +4,9 @@
 // reset with yes/no, restore, Facebook), credits content (scrolling team text and the hidden cheat button) and
 // the controls content; the restore window (hidden) with its success/failed parts and a close button.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static MadDay.Host.GarageScene;
 
 namespace MadDay.Host
 {
@@ -97,11 +97,6 @@ namespace MadDay.Host
         {
             Transform holder = Wiring.Child(parent, name).transform;
             return new List<Image> { Wiring.Child(holder, "1").AddComponent<Image>(), Wiring.Child(holder, "2").AddComponent<Image>() };
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }

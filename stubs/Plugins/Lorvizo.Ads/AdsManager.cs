@@ -1,4 +1,4 @@
-// Stand-in for the Lorvizo ads plugin (Chartboost and AdMob): banners keep a shown flag, interstitials log,
+// Stand-in for the Lorvizo ads plugin (Chartboost and AdMob): banners and interstitials log,
 // no rewarded video is cached. Test hook (tests only; never called by the game or the host):
 // AdsManager.CacheRewardedVideo() caches one rewarded video, which the next ChartboostShowRewardedVideo plays.
 using System;
@@ -8,8 +8,6 @@ namespace Lorvizo.Ads
 {
     public static class AdsManager
     {
-        public static bool BannerShown { get; private set; }
-
         static bool videoCached;
 
         public static void CacheRewardedVideo()
@@ -34,13 +32,11 @@ namespace Lorvizo.Ads
 
         public static void AdMobBannerShow(TextAnchor anchor)
         {
-            BannerShown = true;
             Debug.Log("Ads: banner shown at " + anchor);
         }
 
         public static void AdMobBannerHide()
         {
-            BannerShown = false;
         }
 
         public static void ChartboostShowInterstitial(string location)

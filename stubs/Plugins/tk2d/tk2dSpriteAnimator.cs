@@ -1,12 +1,9 @@
-// Stand-in for 2D Toolkit's tk2dSpriteAnimator: remembers the clip it plays.
+// Stand-in for 2D Toolkit's tk2dSpriteAnimator: plays nothing (no art).
 using UnityEngine;
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    public string currentClip;
-
     public void Play(string name)
     {
-        currentClip = name;
     }
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class Car2DAnimatorSkiner : MonoBehaviour
 {
-    public Dictionary<string, int> progres = new Dictionary<string, int>();
     private Dictionary<string, Transform> _layers = new Dictionary<string, Transform>();
 
     public void Init()
@@ -18,8 +17,6 @@ public class Car2DAnimatorSkiner : MonoBehaviour
 
     public void ChangeProgres(int level, string layer)
     {
-        progres[layer] = level;
-
         Transform skins;
         if (!_layers.TryGetValue(layer, out skins))
             return;
