@@ -131,11 +131,7 @@ namespace UnityEngine
             }
         }
 
-        void OnEnable() { Hold(); }
-
-        void Update() { Hold(); }
-
-        void Hold()
+        void Update()
         {
             if (m_ConnectedBody != null) transform.position = m_ConnectedBody.transform.TransformPoint(m_ConnectedAnchor);
         }
