@@ -118,6 +118,7 @@ public class GarageLogic : MonoBehaviour
             IDialogWindowView view = (IDialogWindowView)go.GetComponent(typeof(IDialogWindowView));
             _dialogWindowModel = new DialogWindowModel(view, closeCallback);
         }
+        _dialogWindowModel.SetCloseCallback(closeCallback);
         _dialogWindowModel.SetPanel(type);
     }
 

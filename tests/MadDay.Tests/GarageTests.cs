@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -117,6 +118,14 @@ namespace MadDay.Tests
                 Assert.Equal(10, Int(s, "Progress.game.currency"));
                 Assert.False((bool)s.Get("Progress.Player.bougthShoes[4]"));
                 Assert.True(s.Shown("GetCoinsAndFuelView/_mainPanel/_currencyContent"));
+
+                // the worn hat off, then the worn jacket off
+                s.Run("click _closeBtn", "frames 1");
+                s.Run("click _custButton", "frames 40", "click _hatsBtn", "frames 40", "click _hatsBtns/2");
+                s.Run("click _custButton", "frames 40", "click _jacketsBtn", "frames 40", "click _jacketsBtns/2");
+                Assert.Equal("EQUIP", s.Text("_jacketsBtns/2/Text"));
+                Assert.Equal(-1, Int(s, "Progress.Player.jacketActLev"));
+                Assert.Equal(0, Skin(s, "Bob", "BodyUpgrades"));
             }
         }
 
@@ -157,6 +166,12 @@ namespace MadDay.Tests
                 s.Run("click _buyItemsBtns/4", "frames 5");
                 Assert.True((bool)s.Get("Progress.premium.superGunEquiped"));
                 Assert.Equal(6, Skin(s, "Bob", "GunUpgrades"));
+
+                // closing waits for the panel's and then the items' animations
+                s.Run("click _upgButton", "frames 40");
+                Assert.True(s.Shown("PremiumView/_premiumPanel"));
+                s.Run("frames 25");
+                Assert.False(s.Shown("PremiumView/_premiumPanel"));
             }
         }
 
@@ -284,6 +299,13 @@ namespace MadDay.Tests
                 Assert.Matches("^(03:00|02:59)$", s.Text("_videoBtn/Text"));
                 s.Run("click _closeCandyBtn");
                 Assert.False(s.Shown("FreeCandyView/_mainPanel"));
+
+                // a video watched a year ago, on tomorrow's date
+                s.Set("Progress.game.candy", 0);
+                s.Set("Progress.game.lastVideoWatchedTime", DateTime.Now.AddYears(-1).AddDays(1).ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture));
+                s.Run("click btnSpin", "frames 2");
+                Assert.Matches("^_videoBtn \\[button\\]", s.Show("_videoBtn"));
+                Assert.Equal("VIDEO", s.Text("_videoBtn/Text"));
             }
         }
 

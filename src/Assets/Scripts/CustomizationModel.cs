@@ -118,7 +118,7 @@ public class CustomizationModel : ICustomizationController
         if (i == _pPlayerUpgrades.hatActLev)
         {
             Audio.PlayAction(Audio.Action.OnClick);
-            _unequip = !_unequip;
+            _unequip = false;
             _pPlayerUpgrades.hatActLev = _unequip ? i : -1;
             _view.SetUnequipItem(CustomType.hats, i, _unequip);
             _view.SetBobSkin(CustomType.hats, _pPlayerUpgrades.hatActLev);
@@ -161,7 +161,7 @@ public class CustomizationModel : ICustomizationController
         if (i == _pPlayerUpgrades.jacketActLev)
         {
             Audio.PlayAction(Audio.Action.OnClick);
-            _unequip = !_unequip;
+            _unequip = false;
             _pPlayerUpgrades.jacketActLev = _unequip ? i : -1;
             _view.SetUnequipItem(CustomType.jackets, i, _unequip);
             _view.SetBobSkin(CustomType.jackets, _pPlayerUpgrades.jacketActLev);
@@ -204,7 +204,7 @@ public class CustomizationModel : ICustomizationController
         if (i == _pPlayerUpgrades.strapActLev)
         {
             Audio.PlayAction(Audio.Action.OnClick);
-            _unequip = !_unequip;
+            _unequip = false;
             _pPlayerUpgrades.strapActLev = _unequip ? i : -1;
             _view.SetUnequipItem(CustomType.belts, i, _unequip);
             _view.SetBobSkin(CustomType.belts, _pPlayerUpgrades.strapActLev);
@@ -247,7 +247,7 @@ public class CustomizationModel : ICustomizationController
         if (i == _pPlayerUpgrades.pantsActLev)
         {
             Audio.PlayAction(Audio.Action.OnClick);
-            _unequip = !_unequip;
+            _unequip = false;
             _pPlayerUpgrades.pantsActLev = _unequip ? i : -1;
             _view.SetUnequipItem(CustomType.pants, i, _unequip);
             _view.SetBobSkin(CustomType.pants, _pPlayerUpgrades.pantsActLev);
@@ -290,7 +290,7 @@ public class CustomizationModel : ICustomizationController
         if (i == _pPlayerUpgrades.shoesActLev)
         {
             Audio.PlayAction(Audio.Action.OnClick);
-            _unequip = !_unequip;
+            _unequip = false;
             _pPlayerUpgrades.shoesActLev = _unequip ? i : -1;
             _view.SetUnequipItem(CustomType.shoes, i, _unequip);
             _view.SetBobSkin(CustomType.shoes, _pPlayerUpgrades.shoesActLev);

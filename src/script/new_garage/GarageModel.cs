@@ -190,12 +190,12 @@ public class GarageModel : MonoBehaviour, IGarageController
 	public void OnGoClick()
 	{
 		Audio.PlayAction(Audio.Action.OnStartGame);
-		++Progress.statistics.days;
 
 	    if (!Progress.game.tripIsEnded)
 	    {
 	        if (GameEnergy.GetFuelForRace())
 	        {
+	            ++Progress.statistics.days;
 	            Game.LoadLevel(Game.Scene.Trip);
 	            return;
 	        }
@@ -204,6 +204,7 @@ public class GarageModel : MonoBehaviour, IGarageController
 	    {
 	        if (GameEnergy.GetFuelForEndless())
 	        {
+	            ++Progress.statistics.days;
 	            Game.LoadLevel(Game.Scene.TripEndless);
 	            return;
 	        }

@@ -58,6 +58,7 @@ public class GarageView : MonoBehaviour, IGarageView
     private float _needCameraSize = 9f;
     private Vector3 _startCameraPos;
     private float _startCameraSize;
+    private RenderMode _startRenderMode;
     private int _step = 30;
 
     private bool _isCameraMoving;
@@ -69,6 +70,7 @@ public class GarageView : MonoBehaviour, IGarageView
     {
         _startCameraPos = _camera.transform.localPosition;
         _startCameraSize = _camera.orthographicSize;
+        _startRenderMode = _canvas.renderMode;
         FBMail.OnRequestsLoaded += OnRequestsLoaded;
         FBMail.LoadRequests();
         UpdateMail();
@@ -154,7 +156,7 @@ public class GarageView : MonoBehaviour, IGarageView
         if (enable)
         {
             _canvas.renderMode = RenderMode.WorldSpace;
-            for (int i = 0; i < _step; i++)
+            for (int i = 0; i <= _step; i++)
             {
                 _camera.transform.localPosition = Vector3.Lerp(startPos, _needCameraPos, i / (float)_step);
                 _camera.orthographicSize = Mathf.Lerp(size, _needCameraSize, i / (float)_step);
@@ -166,13 +168,14 @@ public class GarageView : MonoBehaviour, IGarageView
         else
         {
                      
-            for (int i = 0; i < _step; i++)
+            for (int i = 0; i <= _step; i++)
             {
                 _camera.transform.localPosition = Vector3.Lerp(startPos, _startCameraPos, i / (float)_step);
                 _camera.orthographicSize = Mathf.Lerp(size, _startCameraSize, i / (float)_step);
                 _isCameraMoving = true;
                 yield return null;
             }
+            _canvas.renderMode = _startRenderMode;
             _isCustomCamera = false;
         }
         _isCameraMoving = false;

@@ -14,6 +14,11 @@ public class DialogWindowModel : IDialogWindowController
         _closeCallback = closeCallback;
     }
 
+    public void SetCloseCallback(System.Action closeCallback)
+    {
+        _closeCallback = closeCallback;
+    }
+
     public void SetPanel(DialogType type, bool show = true)
     {
         _view.SetPanel(type, show);

@@ -125,7 +125,7 @@ public class UpgradesView : MonoBehaviour, IUpgradesView
         {
             StartSuperCarUpgPanelAnim(() =>
             {
-                for (int i = 0; i < _showAnimList.Count; i++)
+                for (int i = 0; i < _showSuperCarAnimList.Count; i++)
                 {
                     _showSuperCarAnimList[i]["Move_out_panel"].time = 0f;
                     _showSuperCarAnimList[i]["Move_out_panel"].speed = 0f;
@@ -328,7 +328,7 @@ public class UpgradesView : MonoBehaviour, IUpgradesView
     {
         if (isReverse)
         {
-            _superCarUpgPanelAnim["CustomPanelAnim"].time = _upgPanelAnim["CustomPanelAnim"].length;
+            _superCarUpgPanelAnim["CustomPanelAnim"].time = _superCarUpgPanelAnim["CustomPanelAnim"].length;
             _superCarUpgPanelAnim["CustomPanelAnim"].speed = -1f;
         }
         else

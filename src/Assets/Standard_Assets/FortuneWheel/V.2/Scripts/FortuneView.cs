@@ -46,6 +46,7 @@ public class FortuneView : MonoBehaviour
 		}
 		if (btnClick != null)
 		{
+			btnClick.onClick.RemoveAllListeners();
 			btnClick.onClick.AddListener(PlayClick);		
 		}
 		if (animEyesClip != null)

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class FreeCandyModel: IFreeCandyController
 {
-    const string _dateFormat = "dd.MM HH:mm:ss";
+    const string _dateFormat = "dd.MM.yyyy HH:mm:ss";
 
     IFreeCandyView _view;
     Action _callBack;
@@ -61,7 +61,7 @@ public class FreeCandyModel: IFreeCandyController
     {
         Progress.game.candy ++;
 
-        Progress.game.lastVideoWatchedTime = DateTime.Now.ToString (_dateFormat);
+        Progress.game.lastVideoWatchedTime = DateTime.Now.ToString (_dateFormat, System.Globalization.CultureInfo.InvariantCulture);
         _view.CheckTimer ();
         
         if (_callBack != null) _callBack ();

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class FreeCandyView : MonoBehaviour, IFreeCandyView
 {
-    const string dateFormat = "dd.MM HH:mm:ss";
+    const string dateFormat = "dd.MM.yyyy HH:mm:ss";
     const int secondsToWait = 180;    
 
     IFreeCandyController _controller;
@@ -57,7 +57,7 @@ public class FreeCandyView : MonoBehaviour, IFreeCandyView
             return true;
         }
 
-        lastTime = DateTime.ParseExact (timeString, dateFormat, CultureInfo.InvariantCulture);
+        lastTime = DateTime.ParseExact (timeString, new[] { dateFormat, "dd.MM HH:mm:ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
 
 
         if ((DateTime.Now - lastTime.Value).TotalSeconds >= secondsToWait)

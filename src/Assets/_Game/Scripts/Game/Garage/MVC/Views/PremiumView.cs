@@ -149,13 +149,13 @@ public class PremiumView : MonoBehaviour, IPremiumView {
 
     private IEnumerator CheckAnim(List<Animation> animList, Action callBack) {
         for(int i = 0; i < animList.Count; i++) {
-            if(animList[i].isPlaying) {
+            while(animList[i].isPlaying) {
                 _isAnimPlaying = true;
                 yield return null;
             }
-
-            callBack();
         }
+
+        callBack();
     }
 
     #endregion
