@@ -62,6 +62,7 @@ public class BossController : EnemyController {
 			SkinChanging.GetComponent<Animation> () ["mainBossSkiner"].speed = 0;
 
 			for (int i=0;i< Steps.Count;i++) {
+				if (Steps [i] == null) continue;
 				if (i == num) {
 					if (Steps [i] != null) {
 						Steps [i].gameObject.SetActive (true);
@@ -81,6 +82,7 @@ public class BossController : EnemyController {
 			yield return new WaitForSeconds (5);
 
 			for (int i=0;i< Steps.Count;i++) {
+				if (Steps [i] == null) continue;
 				foreach (var g in Steps[i].GetComponentsInChildren<EnemyGun>()) 
                 {
                     g.enabled = true;

@@ -29,7 +29,7 @@ public class InputTouchMoveFromCenter : MonoBehaviour {
         if (val < 0.5f)
             val = val * 2.0f;
         else
-            val = (0.5f / val - 0.5f) * 2.0f;
+            val = (1.0f - val) * 2.0f;
 
         val = 1.0f - val;
 

@@ -140,7 +140,13 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+        // Missing art asked for as a sprite is a blank sprite of that name.
+        public static T Load<T>(string path) where T : Object
+        {
+            Object asset = Load(path);
+            if (typeof(T) == typeof(Sprite) && !(asset is Sprite)) asset = loaded[path] = new Sprite { name = Path.GetFileName(path) };
+            return asset as T;
+        }
     }
 
     public static partial class PlayerPrefs

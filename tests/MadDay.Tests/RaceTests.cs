@@ -41,15 +41,24 @@ namespace MadDay.Tests
             return names;
         }
 
-        // Runs frames until the car is at x (at most max frames), one at a time near it.
-        static void DriveTo(GameSession s, float x, int max = 3000)
+        // Runs frames until the car is at x (at most max frames), one at a time near it; answers what they printed.
+        static string DriveTo(GameSession s, float x, int max = 3000)
         {
+            string log = "";
             for (int i = 0; i < max && CarX(s) < x; )
             {
                 int n = x - CarX(s) > 20f ? 10 : 1;
-                s.Run("frames " + n);
+                log += s.Run("frames " + n);
                 i += n;
             }
+            return log;
+        }
+
+        // A button of the cheats window (MadDayCheats, as the credits cheat opens it).
+        static void Cheat(GameSession s, string button)
+        {
+            s.Call("MadDayCheats", "CreateCheats");
+            s.Run("click " + button);
         }
 
         static int ActiveRockets(GameSession s)
@@ -115,6 +124,13 @@ namespace MadDay.Tests
                 Assert.Equal(50f, F(s, "LevelGenerator.instance.enemyHolder.allEnemies[0].Health"));
                 Assert.Equal(1, Convert.ToInt32(s.Get("Progress.statistics.rocketsShot")));
 
+                // the crate ahead: destroyed, it throws its scraps, each with its sprite
+                DriveTo(s, 330f);
+                s.Run("click _fireBtn", "frames 20");
+                object sprite = GameSession.Member(s.Component("PoolScrapsDynamic/Scrap_Crate_1", "UnityEngine.SpriteRenderer"), "sprite");
+                Assert.NotNull(sprite);
+                Assert.Equal("Scrap_Crate_1", GameSession.Member(sprite, "name"));
+
                 // the house: out at its door, in at the next, then the keys
                 DriveTo(s, 637f);
                 s.Run("frames 6");
@@ -159,6 +175,9 @@ namespace MadDay.Tests
                 Assert.Equal(3f, F(s, "RaceLogic.instance.car.rocketsNumber"));
                 s.Run("frames 30", "click _fireBtn");
                 Assert.Equal(3, ActiveRockets(s));
+                Cheat(s, "Die Car");
+                Assert.False((bool)s.Get("RaceLogic.instance.car.IsTripleRokcets"));
+                Assert.Equal(0f, F(s, "RaceLogic.instance.car.tripleRocketsTime"));
             }
         }
 
@@ -194,7 +213,8 @@ namespace MadDay.Tests
         {
             using (GameSession s = Race())
             {
-                DriveTo(s, 1380f);
+                ((IList)s.Get("LevelGenerator.instance.enemyHolder.allEnemies[3].Steps"))[2] = null;
+                Assert.DoesNotContain("error:", DriveTo(s, 1380f));
                 Assert.True((bool)s.Get("LevelGenerator.instance.patternIsLooped"));
                 Assert.True((bool)s.Get("RaceLogic.instance.isMainBoss"));
                 Assert.Equal(0, Convert.ToInt32(s.Get("LevelGenerator.instance.enemyHolder.allEnemies[3].Step")));
@@ -235,6 +255,8 @@ namespace MadDay.Tests
                 Assert.NotEmpty(names);
                 Assert.Subset(new HashSet<string> { "Dcr_Enemy_01", "Dcr_Enemy_02", "Dcr_Enemy_03" }, names);
                 Assert.True(Convert.ToInt32(s.Get("RaceLogic.instance.distanceCoins")) > 0);
+                Cheat(s, "Die Car");
+                Assert.InRange(Convert.ToInt32(s.Get("Progress.statistics.distanceRide")), 1, 1000);
             }
         }
 
@@ -288,6 +310,11 @@ namespace MadDay.Tests
                 Assert.True(s.Shown("Car_0(Clone)/HullDamage/2"));
                 GameSession.Invoke(car, "ChangeHealth", 1000f);
                 Assert.Equal(300f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));
+                s.Set("RaceLogic.instance.car.RestoredValue", 100f);
+                GameSession.Invoke(car, "Wound", -150f);
+                Assert.Equal(0f, F(s, "RaceLogic.instance.car.RestoredValue"));
+                Assert.True(Convert.ToSingle(GameSession.Member(health, "_barrel.Value")) < 300f);
+                GameSession.Invoke(car, "ChangeHealth", 1000f);
                 s.Set("RaceLogic.instance.car.HealthModule.moduleEnabled", false);
                 GameSession.Invoke(car, "ChangeHealth", -100f);
                 Assert.Equal(300f, Convert.ToSingle(GameSession.Member(health, "_barrel.Value")));

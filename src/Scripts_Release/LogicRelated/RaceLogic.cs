@@ -204,6 +204,7 @@ public class RaceLogic : MonoBehaviour
         car.Init(Progress.game.activeCar);
 
         startPos = player.transform.position;
+        previousInOutPlayerPosition = startPos.x;
     }
 
     public void OnPlayerHouseState(bool RunIn)

@@ -68,9 +68,12 @@ public class LaserBullet : MonoBehaviour, IItemBase {
 	RaycastHit2D hit;
 	public void Move()
 	{
-		localTime -= Time.fixedDeltaTime;
+		localTime -= Time.deltaTime;
 		if (localTime <= 0)
+		{
 			Explosion ();
+			return;
+		}
 		transform.position += transform.right * Speed * Time.deltaTime;
 		hit = Physics2D.Linecast(previosPosition, transform.position, layerCast);
 		if (hit.collider && hit.collider.gameObject.activeSelf)

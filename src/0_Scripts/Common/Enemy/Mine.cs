@@ -47,7 +47,7 @@ public class Mine : MonoBehaviour, IItemBase
 
 	public void Move()
 	{
-		localTime -= Time.fixedDeltaTime;
+		localTime -= Time.deltaTime;
 		if (localTime <= 0)
 			Explosion ();
 	}

@@ -351,11 +351,12 @@ public class CarController : Car2DController
             RestoredValue += value;
 
             if (OnRefreshChanged != null)
-                OnRefreshChanged(RestoredValue / 600f);
+                OnRefreshChanged(Mathf.Max(RestoredValue, 0) / 600f);
 
             if (RestoredValue < 0)
             {
                 value = RestoredValue;
+                RestoredValue = 0;
             }
             else
             {
@@ -414,6 +415,8 @@ public class CarController : Car2DController
         if (OnBerserkerChanged != null)
             OnBerserkerChanged(0);
         rocketsNumber = 1;
+        tripleRocketsTime = 0;
+        IsTripleRokcets = false;
     }    
 
     public void HealthChanged()
@@ -530,7 +533,7 @@ public class CarController : Car2DController
     {
              
 
-        if (!WeaponModule.canShoot || !CanShoot  || !Enabled)
+        if (!WeaponModule.canShoot || !CanShoot || !canShoot || !Enabled)
             return;
 
        
@@ -687,10 +690,11 @@ public class CarController : Car2DController
      
     private void Magnet()
     {
-        if (Physics2D.OverlapCircleNonAlloc(transform.position, radius, colliders, layerCast) == 0)
+        int found = Physics2D.OverlapCircleNonAlloc(transform.position, radius, colliders, layerCast);
+        if (found == 0)
             return;
 
-        for (int i = 0; i < colliders.Length; i++)
+        for (int i = 0; i < found; i++)
         {
             if (colliders[i] == null)
                 continue;

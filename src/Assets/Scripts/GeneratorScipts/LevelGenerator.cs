@@ -413,6 +413,7 @@ public class LevelGenerator : MonoBehaviour {
 
 			if(bossesNames.Contains(ai.AIName)){
 				notIncludeBossCurrPattern = true;
+				aiSettings.RemoveAll(n => bossesNames.Contains(n.AIName));
 			}
 			minX += maxp;
 		}

@@ -68,10 +68,10 @@ namespace Lorvizo.Audio
             }
         }
 
-        // a source that is free or already holds this clip, else a new one
+        // a source that is free (not paused by Pause) or already holds this clip, else a new one
         private AudioSource GetSource(AudioClip clip)
         {
-            AudioSource free = _sounds.Find(s => !s.isPlaying || (s.clip == clip && !s.loop));
+            AudioSource free = _sounds.Find(s => (!s.isPlaying && !paused) || (s.clip == clip && !s.loop));
             if (free == null)
             {
                 free = gameObject.AddComponent<AudioSource>();

@@ -77,6 +77,7 @@ public class OtherPrefabsGenerator : GeneratorBase<GameNode.OtherPrefabNode, Oth
         //Clear all the nodes that are set to be spawned
         this.rStack.Clear();
 
+        activeNodes.ForEach(node => { if (node != null) Destroy(node.gameObject); });
         activeNodes.Clear();
 
         //Restart and refill the 'rStack' in order to later on spawn the nodes

@@ -41,6 +41,7 @@ public class PoolScrapsDynamic : MonoBehaviour
 
             Rigidbody2D scrap = instance.scraps[i];
             scrap.name = name;
+            scrap.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
             scrap.transform.position = position;
             scrap.gameObject.SetActive(true);
             scrap.velocity = Vector2.zero;
