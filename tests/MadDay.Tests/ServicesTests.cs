@@ -130,6 +130,15 @@ namespace MadDay.Tests
                 Assert.Contains("\"ANNA\"", list);
                 Assert.Contains("\"YOUR FRIEND ASKS A GIFT\"", list);
                 Assert.Contains("\"BOB\"", list);
+
+                // ANNA's gift alone (all checked, then BOB's ask, the first line, unchecked), then the mail again
+                s.Run("click _pMessageBtnCheckAll", "click _panelMessage/content/Message(Clone)", "click _pMessageBtnAccept", "frames 2");
+                Assert.Equal(fuel + 5, Convert.ToInt32(s.Get("GameEnergy.GetEnergy")));
+                s.Run("click _pMessageBtnClose", "frames 1", "click Mail", "frames 2");
+                list = s.Show("_panelMessage");
+                Assert.DoesNotContain("\"ANNA\"", list);
+                Assert.Contains("\"BOB\"", list);
+
                 string log = s.Run("click _pMessageBtnCheckAll", "frames 1", "click _pMessageBtnAccept", "frames 2");
                 Assert.Contains("Facebook: gift \"Free fuel\" sent to BOB (102)", log);
                 Assert.Equal(fuel + 5, Convert.ToInt32(s.Get("GameEnergy.GetEnergy")));

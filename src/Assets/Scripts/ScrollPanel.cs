@@ -38,6 +38,7 @@ public class FBScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler
             btnLogin.onClick.AddListener(() =>
             {
                 Audio.PlayAction(Audio.Action.OnClick);
+                FBLeaderboard.OnUserLoggedIn -= OnUserLoggenIn;
                 FBLeaderboard.OnUserLoggedIn += OnUserLoggenIn;
                 FBLeaderboard.LogIn();
                 Lorvizo.Analytics.AnalyticsManager.LogEvent(Lorvizo.Analytics.AnalyticsEvent.result_screen.fb_connect_clicked);
@@ -111,6 +112,8 @@ public class FBScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler
         }
         FBLeaderboard.OnScoresLoaded -= OnScoresLoaded;
         FBLeaderboard.OnRequestComplete -= OnRequestComplete;
+        FBLeaderboard.OnUserLoggedIn -= OnUserLoggenIn;
+        ClearUsers();
     }
 
     void OnUserLoggenIn(bool isSuccess)
@@ -174,6 +177,7 @@ public class FBScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler
             distance.text = list[j].score.ToString();
             var avatar = go.transform.FindChild("mask").FindChild("Avatar").GetComponent<RawImage>();
             avatar.texture = list[j].image;
+            list[j].OnImageUpdated -= UpdateImage;
             list[j].OnImageUpdated += UpdateImage;
             go.transform.localScale = new Vector3(1f, 1f, 1f);
             var itemRect = go.GetComponent<RectTransform>();
@@ -212,7 +216,7 @@ public class FBScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler
             if (i < 0) break;
         }
         var rect = content.GetComponent<RectTransform>();
-        rect.sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, height * list.Count);
+        rect.sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, height * scrollUsers.Count);
     }
 
     List<string> sendedToIDs = new List<string>();
@@ -239,6 +243,7 @@ public class FBScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler
     {
         while (scrollUsers.Count > 0)
         {
+            scrollUsers[0].Key.OnImageUpdated -= UpdateImage;
             Destroy(scrollUsers[0].Value);
             scrollUsers.RemoveAt(0);
         }

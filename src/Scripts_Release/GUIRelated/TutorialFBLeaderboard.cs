@@ -54,6 +54,7 @@ public class TutorialFBLeaderboard : MonoBehaviour {
         {
             CloseWindow();
             btnfConnectHightScores.SetActive(true);
+            enabled = false;
         }
     }
 
@@ -65,6 +66,7 @@ public class TutorialFBLeaderboard : MonoBehaviour {
     void OnDisable()
     {
         gui.OnCountingEnded -= OnCountingEnded;
+        btnLogin.onClick.RemoveAllListeners();
     }
 
     void OnCountingEnded()

@@ -126,7 +126,7 @@ public class MessagesScroll : MonoBehaviour, IEventSystemHandler, IEndDragHandle
 		
 		allRequests.ForEach(r => 
 		{
-            if (r.isChecked && r.request.ActionType == FBRequest.FBRequestActionType.AskFor)
+            if (r.isChecked)
 			{
 				destroyOnDisable.Add(r.gameObject);
 			}
@@ -219,7 +219,7 @@ public class MessagesScroll : MonoBehaviour, IEventSystemHandler, IEndDragHandle
 			var myRectTransform = go.GetComponent<RectTransform>();
 			float height = myRectTransform.sizeDelta.y;
 			posY = height + 5;
-			myRectTransform.localPosition = new Vector2(0f, -posY * i);
+			myRectTransform.localPosition = new Vector2(0f, -posY * allRequests.Count);
 			allRequests.Add(new ReqGOCheck()
 				{
 					gameObject = go,
@@ -229,7 +229,7 @@ public class MessagesScroll : MonoBehaviour, IEventSystemHandler, IEndDragHandle
 		}
 
 		RectTransform rt = content.GetComponent<RectTransform>();
-		rt.sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, posY * list.Count);
+		rt.sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, posY * allRequests.Count);
 	}
 
 	void MarkAs(GameObject go, FBRequest req)
