@@ -24,7 +24,7 @@ namespace MadDay.Tests
         }
 
         // A button of the cheats window (MadDayCheats, as the credits cheat opens it).
-        static void Cheat(GameSession s, string button)
+        internal static void Cheat(GameSession s, string button)
         {
             s.Call("MadDayCheats", "CreateCheats");
             s.Run("click " + button);

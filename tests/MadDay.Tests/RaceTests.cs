@@ -54,13 +54,6 @@ namespace MadDay.Tests
             return log;
         }
 
-        // A button of the cheats window (MadDayCheats, as the credits cheat opens it).
-        static void Cheat(GameSession s, string button)
-        {
-            s.Call("MadDayCheats", "CreateCheats");
-            s.Run("click " + button);
-        }
-
         static int ActiveRockets(GameSession s)
         {
             int n = 0;
@@ -175,7 +168,7 @@ namespace MadDay.Tests
                 Assert.Equal(3f, F(s, "RaceLogic.instance.car.rocketsNumber"));
                 s.Run("frames 30", "click _fireBtn");
                 Assert.Equal(3, ActiveRockets(s));
-                Cheat(s, "Die Car");
+                RaceGuiTests.Cheat(s, "Die Car");
                 Assert.False((bool)s.Get("RaceLogic.instance.car.IsTripleRokcets"));
                 Assert.Equal(0f, F(s, "RaceLogic.instance.car.tripleRocketsTime"));
             }
@@ -255,7 +248,7 @@ namespace MadDay.Tests
                 Assert.NotEmpty(names);
                 Assert.Subset(new HashSet<string> { "Dcr_Enemy_01", "Dcr_Enemy_02", "Dcr_Enemy_03" }, names);
                 Assert.True(Convert.ToInt32(s.Get("RaceLogic.instance.distanceCoins")) > 0);
-                Cheat(s, "Die Car");
+                RaceGuiTests.Cheat(s, "Die Car");
                 Assert.InRange(Convert.ToInt32(s.Get("Progress.statistics.distanceRide")), 1, 1000);
             }
         }

@@ -390,8 +390,10 @@ public class LevelGenerator : MonoBehaviour {
 		bool notIncludeBossCurrPattern = false;
 		while(minX < maxX && aiSettings.Count>0){
 			var ai = aiSettings[rnd.Next(0,aiSettings.Count)];
-			if(notIncludeBossCurrPattern && bossesNames.Contains(ai.AIName))
+			if(notIncludeBossCurrPattern && bossesNames.Contains(ai.AIName)){
+				aiSettings.RemoveAll(n => bossesNames.Contains(n.AIName));
 				continue;
+			}
 				
 			var tenm = new EnemyNode();
 			tenm.name = ai.AIName;
@@ -413,7 +415,6 @@ public class LevelGenerator : MonoBehaviour {
 
 			if(bossesNames.Contains(ai.AIName)){
 				notIncludeBossCurrPattern = true;
-				aiSettings.RemoveAll(n => bossesNames.Contains(n.AIName));
 			}
 			minX += maxp;
 		}
