@@ -61,10 +61,10 @@ public class GarageLogic : MonoBehaviour
 			_garageModel.SetCurrency(game.currency);
 		};
 
-        var getCoinsFuelCallback = new Action<Progress.Game>(delegate (Progress.Game game)
+        Action<Progress.Game> getCoinsFuelCallback = delegate (Progress.Game game)
         {
             ShowGetCoinsAndFuelWindow();
-        });
+        };
 
 
         GameObject go = FindObjectOfType<GarageView>().gameObject;

@@ -167,7 +167,7 @@ public class FBScrollPanel : MonoBehaviour, IEndDragHandler, IDragHandler
         var i = 30;
         for (var j = 0; j < list.Count; j++)
         {
-            var go = (GameObject)Instantiate(playerPrefab);
+            var go = Instantiate(playerPrefab);
             go.transform.SetParent(content.transform);
             var number = go.transform.FindChild("Number").GetComponent<Text>();
             number.text = (j + 1).ToString();

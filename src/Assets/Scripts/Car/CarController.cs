@@ -219,7 +219,7 @@ public class CarController : Car2DController
     {
        
         
-        SerializableClasses.CarsValues.StartData car = (SerializableClasses.CarsValues.StartData)Config.Load<SerializableClasses.CarsValues.StartData>("CarStartValue_" + activeCar);
+        SerializableClasses.CarsValues.StartData car = Config.Load<SerializableClasses.CarsValues.StartData>("CarStartValue_" + activeCar);
 
       
         switch (activeCar)
@@ -421,7 +421,7 @@ public class CarController : Car2DController
 
     public void HealthChanged()
     {
-        float healthVelue = (float)HealthModule._Barrel.Value / (float)HealthModule._Barrel.MaxValue;
+        float healthVelue = HealthModule._Barrel.Value / HealthModule._Barrel.MaxValue;
 
         if (OnHeathChanged != null)
             OnHeathChanged(healthVelue);
@@ -446,7 +446,7 @@ public class CarController : Car2DController
     private void WeaponChanged()
     {
         if (Enabled)
-            RechargerBar.Value = (float)WeaponModule._Barrel.Value / (float)WeaponModule._Barrel.MaxValue;
+            RechargerBar.Value = WeaponModule._Barrel.Value / WeaponModule._Barrel.MaxValue;
 
         if (OnWeaponChanged != null)
             OnWeaponChanged(WeaponModule._Barrel.Value);

@@ -27,7 +27,7 @@ public class PlayerShopSkiner : MonoBehaviour
     public void UpdatePlayerSettings()
     {
         Progress.PlayerUpgrades pl = Progress.Player;
-        SerializableClasses.PlayerData player = (SerializableClasses.PlayerData)Config.Load<SerializableClasses.PlayerData>("PlayerSettings");
+        SerializableClasses.PlayerData player = Config.Load<SerializableClasses.PlayerData>("PlayerSettings");
 
         
         SkinerModule.ChangeProgres(pl.hatActLev + 1, "HatUpgrades");

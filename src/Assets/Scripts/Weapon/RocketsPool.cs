@@ -138,7 +138,7 @@ public class RocketsPool : MonoBehaviour
         if (prefab == null)
             return null;
 
-        GameObject go = Instantiate(prefab) as GameObject;
+        GameObject go = Instantiate(prefab);
         go.name = s.PrefabName;
         go.transform.parent = transform;
         go.SetActive(false);

@@ -215,7 +215,7 @@ public class GetCoinsAndFuelView : MonoBehaviour, IGetCoinsAndFuelView
         {
             float total = GameEnergy.GetTotalTime;
             float restore = GameEnergy.GetRestoreTime;
-            _energyFill.fillAmount = 1f * total / restore;
+            _energyFill.fillAmount = total / restore;
         }
     }
 

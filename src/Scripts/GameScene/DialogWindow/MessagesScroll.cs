@@ -211,7 +211,7 @@ public class MessagesScroll : MonoBehaviour, IEventSystemHandler, IEndDragHandle
 				continue;
 			}
 
-            GameObject go = Object.Instantiate(messagePrefab) as GameObject;
+            GameObject go = Object.Instantiate(messagePrefab);
 			go.transform.SetParent(content.transform);
 			go.GetComponent<Button>().onClick.AddListener(() => OnMessageClick(go));
 			MarkAs(go, list[i]);

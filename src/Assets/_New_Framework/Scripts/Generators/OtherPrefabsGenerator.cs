@@ -63,7 +63,7 @@ public class OtherPrefabsGenerator : GeneratorBase<GameNode.OtherPrefabNode, Oth
         {
             if (allInstances[i].name == xml.name)
             {
-                GameObject go = GameObject.Instantiate(allInstances[i]) as GameObject;
+                GameObject go = GameObject.Instantiate(allInstances[i]);
                 go.transform.parent = parentTransform;
                 go.transform.position = xml.position;
                 return new OtherPrefab(go);

@@ -113,7 +113,7 @@ public class PremiumView : MonoBehaviour, IPremiumView {
             return;
 
         _buyItemsBtns[current].GetComponentInChildren<Text>().text = "UNEQUIP";
-        _buyItemsBtns[current].GetComponentInChildren<Image>().color = new Color32((byte)255, (byte)85, (byte)49, (byte)255);
+        _buyItemsBtns[current].GetComponentInChildren<Image>().color = new Color32(255, 85, 49, 255);
     }
 
     public void HideItem(int current) {
