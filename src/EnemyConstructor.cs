@@ -40,11 +40,10 @@ public class EnemyConstructor : MonoBehaviour {
 
     void Init()
     {
-        List<EnemyGun> ss = new List<EnemyGun>();
-        ss = gameObject.GetComponentsInChildren<EnemyGun>(true).ToList();
-        for (int i=0;i<ss.Count;i++) 
+        List<EnemyGun> guns = gameObject.GetComponentsInChildren<EnemyGun>(true).ToList();
+        for (int i=0;i<guns.Count;i++) 
         {
-            ss[i].Init();
+            guns[i].Init();
         }
     }
 

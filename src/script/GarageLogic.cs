@@ -26,8 +26,7 @@ public class GarageLogic : MonoBehaviour
     public static ShopData GetShopData()
     {
         var textAsset = Resources.Load("shopData") as TextAsset;
-        var shopData = XML.Deserialize<ShopData>(textAsset.text);
-        return shopData;
+        return XML.Deserialize<ShopData>(textAsset.text);
     }
 	
     private void Awake()

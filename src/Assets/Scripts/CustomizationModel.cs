@@ -456,8 +456,7 @@ public class CustomizationModel : ICustomizationController
 
     private bool IsEnoughCurrency(int currency, int price)
     {
-        bool isEnough = currency - price >= 0;
-        return isEnough;
+        return currency - price >= 0;
     }
 
     private void HideItem(CustomType type, int current)

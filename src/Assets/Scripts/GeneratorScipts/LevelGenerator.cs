@@ -296,8 +296,8 @@ public class LevelGenerator : MonoBehaviour {
 		}
 	}
 
-	void AddPatternToLevel(object name){
-		var pattern = GetNewPattern(name as string);
+	void AddPatternToLevel(string name){
+		var pattern = GetNewPattern(name);
 		if(ground){
 			ground.AddObjects(pattern.grounds);
 		}
@@ -317,7 +317,7 @@ public class LevelGenerator : MonoBehaviour {
 			prefabGenerator.AddObjects(pattern.otherPrefabs);
 		}
 		levelPatterns.Add(new GeneratedLevelPatterns(
-			name as string,
+			name,
 			pattern.grounds[0].position.x,
 			pattern.grounds[pattern.grounds.Count-1].position.x+pattern.grounds[pattern.grounds.Count-1].P3.x));
 
@@ -328,7 +328,7 @@ public class LevelGenerator : MonoBehaviour {
 		}else if(!patternIsLooped && enemies){
 			enemies.AddObjects(pattern.enemies);
 		}
-		if(patternIsLooped || (name as string).ToLower().Contains("platform") || (name as string).ToLower().Contains("tutorial")){
+		if(patternIsLooped || name.ToLower().Contains("platform") || name.ToLower().Contains("tutorial")){
 			levelPatterns[levelPatterns.Count-1].isSkipped = true;
 		}
 	}

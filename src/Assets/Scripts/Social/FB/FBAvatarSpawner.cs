@@ -11,9 +11,7 @@ public class FBAvatarSpawner : MonoBehaviour
     public static FBAvatarSpawner Create()
     {
         GameObject go = new GameObject("FBAvatarSpawner");
-        FBAvatarSpawner spawner = go.AddComponent<FBAvatarSpawner>();
-
-        return spawner;
+        return go.AddComponent<FBAvatarSpawner>();
     }
 
     void Awake()

@@ -222,8 +222,7 @@ public class ObjectGenerator : GeneratorBase<GameNode.ObjectNode, ObjectGenerato
             decorStack.Push(node.decors[0]);
             node.decors.RemoveAt(0);
         }
-        BoxCollider2D baseCollider = node.box;
-        baseCollider.enabled = node.poly.enabled = node.circle.enabled = node.edge.enabled = false;
+        node.box.enabled = node.poly.enabled = node.circle.enabled = node.edge.enabled = false;
         this.stackNodes.Push(node);
         this.activeNodes.Remove(node);
     }
@@ -238,8 +237,7 @@ public class ObjectGenerator : GeneratorBase<GameNode.ObjectNode, ObjectGenerato
             decorStack.Push(node.decors[0]);
             node.decors.RemoveAt(0);
         }
-        BoxCollider2D baseCollider = node.box;
-        baseCollider.enabled = node.poly.enabled = node.circle.enabled = node.edge.enabled = false;
+        node.box.enabled = node.poly.enabled = node.circle.enabled = node.edge.enabled = false;
         this.activeNodes.Remove(node);
         this.stackNodes.Push(node);
         this.rStack.Push(node.node);

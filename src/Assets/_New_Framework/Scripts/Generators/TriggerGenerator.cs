@@ -123,8 +123,7 @@ public class TriggerGenerator : GeneratorBase<GameNode.TriggerNode, TriggerGener
     protected override void RemoveObject(TriggerObject node)
     {
         node.gameObject.SetActive(false);
-        BoxCollider2D baseCollider = node.box;
-        baseCollider.enabled = node.poly.enabled = node.circle.enabled = node.edge.enabled = false;
+        node.box.enabled = node.poly.enabled = node.circle.enabled = node.edge.enabled = false;
         this.stackNodes.Push(node);
         this.activeNodes.Remove(node);
     }
@@ -132,8 +131,7 @@ public class TriggerGenerator : GeneratorBase<GameNode.TriggerNode, TriggerGener
     protected override void PushToRight(TriggerObject node)
     {
         node.gameObject.SetActive(false);
-        BoxCollider2D baseCollider = node.box;
-        baseCollider.enabled = node.poly.enabled = node.circle.enabled = node.edge.enabled = false;
+        node.box.enabled = node.poly.enabled = node.circle.enabled = node.edge.enabled = false;
         this.activeNodes.Remove(node);
         this.stackNodes.Push(node);
         this.rStack.Push(node.node);
