@@ -70,32 +70,32 @@ public class MenuView : MonoBehaviour, IMenuView {
     private string TeamText {
         get {
             System.Text.StringBuilder result = new System.Text.StringBuilder();
-            const string empty = "\n";
-            result.Append(empty);
+            const string newLine = "\n";
+            result.Append(newLine);
             result.Append("<color=#2472B6>COPYRIGHT 2015 BY LORVIZO S.A.</color>");
-            result.Append(empty);
+            result.Append(newLine);
             result.Append("<color=#2472B6>GAME DEVELOPED BY LORVIZO S.A.</color>");
-            result.Append(empty);
+            result.Append(newLine);
             result.Append("\n<color=#2472B6>PRODUCERS</color>\n");
             result.Append("ALEX BROOKS\n NINA HART\n PETER COLE\n SAM REED");
-            result.Append(empty);
+            result.Append(newLine);
             result.Append("\n<color=#2472B6>PROGRAMMING</color>\n");
             result.Append("DAVID LANE\n OSCAR PRICE\n LUKE FORD\n HENRY WELLS");
-            result.Append(empty);
+            result.Append(newLine);
             result.Append("\n<color=#2472B6>ART</color>\n");
             result.Append("LAURA STONE\n IVAN BELL\n CLARA DUNN");
-            result.Append(empty);
+            result.Append(newLine);
             result.Append("\n<color=#2472B6>LEVEL DESIGN</color>\n");
             result.Append("FELIX GRANT\n MARCUS HILL");
-            result.Append(empty);
+            result.Append(newLine);
             result.Append("\n<color=#2472B6>MUSIC & SOUND</color>\n");
             result.Append("RAY CARTER\n LORVIZO S.A.");
-            result.Append(empty);
+            result.Append(newLine);
             result.Append("\n<color=#2472B6>TESTERS</color>\n");
             result.Append("EMMA WEST\n TOM BAKER\n NOAH KING\n LEO WARD\n VINCENT SHAW\n ADAM FOX\n " +
                           "BEN MILLS\n KARL NASH\n" +
                           "SIMON PAGE\n PAUL YOUNG\n MIKE ROSS");
-            result.Append(empty);
+            result.Append(newLine);
             result.Append("<color=#2472B6>WWW.LORVIZO.EXAMPLE</color>");
             return result.ToString();
         }

@@ -86,14 +86,14 @@ public class GarageView : MonoBehaviour, IGarageView
     {
         float h = Screen.height;
         float w = Screen.width;
-        float diff = (h < w) ? (h / w) : (w / h);
+        float ratio = (h < w) ? (h / w) : (w / h);
         if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor)
         {
-            CurrencyPanel.localPosition = new Vector3(0, -140*diff);
+            CurrencyPanel.localPosition = new Vector3(0, -140*ratio);
         }
         else
         {
-            CurrencyPanel.anchoredPosition = new Vector3(0, -140*diff);
+            CurrencyPanel.anchoredPosition = new Vector3(0, -140*ratio);
         }
     }
     
@@ -255,7 +255,7 @@ public class GarageView : MonoBehaviour, IGarageView
         Audio.PlayAction(Audio.Action.OnClick);
         if (fw == null)
         {
-            StartCoroutine(ee());
+            StartCoroutine(LoadFortuneAndShow());
         }
         else
         {
@@ -268,7 +268,7 @@ public class GarageView : MonoBehaviour, IGarageView
 
     }
 
-    IEnumerator ee()
+    IEnumerator LoadFortuneAndShow()
         {
             Application.LoadLevelAdditive(Game.Scene.Fortune.ToString());
             yield return null;

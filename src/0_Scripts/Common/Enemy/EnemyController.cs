@@ -3,7 +3,7 @@ using UnityEngine;
 public class EnemyController : MonoBehaviour
 {
 	public delegate void OnDeathDelegate();
-	public delegate void DelayDelegate(float num);
+	public delegate void DelayDelegate(float delay);
 	public event OnDeathDelegate OnDeath;
 	public enum enemyType
 	{

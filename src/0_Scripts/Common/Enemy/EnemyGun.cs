@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class EnemyGun : MonoBehaviour 
 {
-	public delegate void DelayDelegate(float num);
+	public delegate void DelayDelegate(float delay);
 	public static event DelayDelegate DelayEvent;
 	public float Frequency;
 	public float Damage;

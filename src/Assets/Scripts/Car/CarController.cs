@@ -152,13 +152,13 @@ public class CarController : Car2DController
         {
             if (_bodyRegitBodyes.Count == 0)
             {
-                Rigidbody2D[] wheels = GetComponentsInChildren<Rigidbody2D>();
-                List<Rigidbody2D> wheelsPharVisual = new List<Rigidbody2D>();
-                for (int i = 0; i < wheels.Length; i++)
+                Rigidbody2D[] bodies = GetComponentsInChildren<Rigidbody2D>();
+                List<Rigidbody2D> bodyList = new List<Rigidbody2D>();
+                for (int i = 0; i < bodies.Length; i++)
                 {
-                    wheelsPharVisual.Add(wheels[i]);
+                    bodyList.Add(bodies[i]);
                 }
-                _bodyRegitBodyes = wheelsPharVisual;
+                _bodyRegitBodyes = bodyList;
             }
             return _bodyRegitBodyes;
         }
