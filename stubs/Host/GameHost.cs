@@ -40,10 +40,7 @@ namespace MadDay.Host
                     AssetAttribute asset = m.GetCustomAttribute<AssetAttribute>();
                     if (asset == null) continue;
                     foreach (string name in asset.Names)
-                    {
-                        string n = name;
-                        PlayerLoop.RegisterAsset(n, () => (UnityEngine.Object)m.Invoke(null, new object[] { n }));
-                    }
+                        PlayerLoop.RegisterAsset(name, () => (UnityEngine.Object)m.Invoke(null, new object[] { name }));
                 }
         }
 

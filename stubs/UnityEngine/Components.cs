@@ -5,22 +5,22 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Texture : Object
+    public class Texture : Object
     {
         public int width = 64;
         public int height = 64;
     }
 
-    public partial class Texture2D : Texture
+    public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
-    public partial class Sprite : Object { }
-    public partial class Mesh : Object { }
-    public partial class AudioClip : Object { public float length = 1f; }
+    public class Sprite : Object { }
+    public class Mesh : Object { }
+    public class AudioClip : Object { public float length = 1f; }
 
-    public partial class Renderer : Component
+    public class Renderer : Component
     {
         public bool enabled = true;
         public string sortingLayerName = "Default";
@@ -36,26 +36,26 @@ namespace UnityEngine
         }
     }
 
-    public partial class SpriteRenderer : Renderer
+    public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
     }
 
-    public partial class MeshRenderer : Renderer { }
+    public class MeshRenderer : Renderer { }
 
-    public sealed partial class MeshFilter : Component
+    public sealed class MeshFilter : Component
     {
         public Mesh mesh;
     }
 
-    public sealed partial class ParticleSystem : Component
+    public sealed class ParticleSystem : Component
     {
         public float playbackSpeed = 1f;
         public bool enableEmission = true;
     }
 
-    public sealed partial class Camera : Behaviour
+    public sealed class Camera : Behaviour
     {
         public float orthographicSize = 5f;
         public float aspect = (float)Screen.width / Screen.height;
@@ -80,7 +80,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class AudioSource : Behaviour
+    public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
@@ -96,7 +96,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial class AnimationCurve
+    public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
 
@@ -116,19 +116,19 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Keyframe
+    public struct Keyframe
     {
         public float time;
         public float value;
         public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
-    public partial class AnimationClip : Object
+    public class AnimationClip : Object
     {
         public float length = 1f;
     }
 
-    public sealed partial class AnimationState
+    public sealed class AnimationState
     {
         public string name;
         public float time;
@@ -139,7 +139,7 @@ namespace UnityEngine
 
     // Named states are made on demand; Play runs a state for its length at its speed (reverse when the speed
     // is negative); isPlaying is true until it ends.
-    public sealed partial class Animation : Behaviour
+    public sealed class Animation : Behaviour
     {
         public AnimationClip clip;
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
@@ -203,7 +203,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class Animator : Behaviour
+    public sealed class Animator : Behaviour
     {
         Dictionary<string, object> parameters = new Dictionary<string, object>();
 

@@ -5,17 +5,17 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class YieldInstruction { }
+    public class YieldInstruction { }
 
-    public sealed partial class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed partial class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed partial class Coroutine : YieldInstruction
+    public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;

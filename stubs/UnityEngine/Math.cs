@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public partial struct Vector2
+    public struct Vector2
     {
         public float x;
         public float y;
@@ -42,7 +42,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Vector3
+    public struct Vector3
     {
         public float x;
         public float y;
@@ -81,7 +81,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Quaternion
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -159,7 +159,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Color
+    public struct Color
     {
         public float r;
         public float g;
@@ -190,7 +190,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Color32
+    public struct Color32
     {
         public byte r;
         public byte g;
@@ -211,7 +211,7 @@ namespace UnityEngine
         }
     }
 
-    public static partial class Mathf
+    public static class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
@@ -234,7 +234,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Rect
+    public struct Rect
     {
         public float x;
         public float y;
@@ -244,7 +244,7 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
-    public partial struct Bounds
+    public struct Bounds
     {
         public Vector3 center;
         public Vector3 size;
@@ -252,7 +252,7 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
     }
 
-    public static partial class Random
+    public static class Random
     {
         // Seeded, so that every run repeats exactly.
         internal static System.Random generator = new System.Random(0);

@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    public partial class Object
+    public class Object
     {
         static int nextId;
         [NonSerialized] internal readonly int id = ++nextId;
@@ -56,7 +56,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
     }
 
-    public sealed partial class GameObject : Object
+    public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal Transform m_Transform;
@@ -218,7 +218,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class Component : Object
+    public class Component : Object
     {
         [NonSerialized] internal GameObject m_GameObject;
 
@@ -245,7 +245,7 @@ namespace UnityEngine
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessageUpwards(methodName, value, options); }
     }
 
-    public partial class Behaviour : Component
+    public class Behaviour : Component
     {
         [NonSerialized] internal bool m_Enabled = true;
         [NonSerialized] internal bool awoken;
@@ -264,13 +264,13 @@ namespace UnityEngine
         }
     }
 
-    public partial class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
     }
 
-    public partial class ScriptableObject : Object
+    public class ScriptableObject : Object
     {
         public static ScriptableObject CreateInstance(Type type)
         {

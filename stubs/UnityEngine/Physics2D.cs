@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum ForceMode2D { Force, Impulse }
 
-    public sealed partial class Rigidbody2D : Component
+    public sealed class Rigidbody2D : Component
     {
         public float mass = 1f;
         public float gravityScale = 1f;
@@ -61,12 +61,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class PhysicsMaterial2D : Object
+    public sealed class PhysicsMaterial2D : Object
     {
         public float friction = 0.4f;
     }
 
-    public abstract partial class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
@@ -79,7 +79,7 @@ namespace UnityEngine
         internal Vector2 Point(Vector2 local) { return transform.TransformPoint(local + offset); }
     }
 
-    public sealed partial class CircleCollider2D : Collider2D
+    public sealed class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
 
@@ -90,7 +90,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class BoxCollider2D : Collider2D
+    public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
 
@@ -101,14 +101,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class PolygonCollider2D : Collider2D
+    public sealed class PolygonCollider2D : Collider2D
     {
         public Vector2[] points = new Vector2[0];
 
         internal override Shape GetShape() { return Shape.Polygon(Array.ConvertAll(points, Point), true); }
     }
 
-    public sealed partial class EdgeCollider2D : Collider2D
+    public sealed class EdgeCollider2D : Collider2D
     {
         public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
 
@@ -116,7 +116,7 @@ namespace UnityEngine
     }
 
     // A joint keeps its body, while enabled, where the body sat on the connected body when the two were joined.
-    public partial class Joint2D : Behaviour
+    public class Joint2D : Behaviour
     {
         [NonSerialized] Rigidbody2D m_ConnectedBody;
         [NonSerialized] Vector3 m_ConnectedAnchor;
@@ -137,14 +137,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class SliderJoint2D : Joint2D { }
+    public sealed class SliderJoint2D : Joint2D { }
 
-    public partial struct ContactPoint2D
+    public struct ContactPoint2D
     {
         public Vector2 point;
     }
 
-    public partial class Collision2D
+    public class Collision2D
     {
         public Collider2D collider;
         public Rigidbody2D rigidbody;
@@ -153,7 +153,7 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
     }
 
-    public partial struct RaycastHit2D
+    public struct RaycastHit2D
     {
         public Collider2D collider;
         public Vector2 point;
@@ -305,7 +305,7 @@ namespace UnityEngine
         }
     }
 
-    public static partial class Physics2D
+    public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity = new Vector2(0, -9.81f);
@@ -443,7 +443,7 @@ namespace UnityEngine
                 Collider2D a = old.Value.Key, b = old.Value.Value;
                 if (a == null || b == null) continue;
                 bool trigger = a.isTrigger || b.isTrigger;
-                Notify(a, b, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", (Vector2)a.transform.position, trigger);
+                Notify(a, b, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", a.transform.position, trigger);
             }
             contacts.Clear();
             foreach (KeyValuePair<long, KeyValuePair<Collider2D, Collider2D>> c in now) contacts[c.Key] = c.Value;

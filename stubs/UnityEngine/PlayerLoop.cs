@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public static partial class PlayerLoop
+    public static class PlayerLoop
     {
         public const float FrameTime = 1f / 30f;
 

@@ -6,7 +6,7 @@ using System.Xml;
 
 namespace UnityEngine
 {
-    public static partial class Time
+    public static class Time
     {
         static float scale = 1f;
 
@@ -36,7 +36,7 @@ namespace UnityEngine
         UpArrow, DownArrow, RightArrow, LeftArrow
     }
 
-    public static partial class Input
+    public static class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
@@ -61,7 +61,7 @@ namespace UnityEngine
     public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, LinuxPlayer = 13 }
     public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
-    public static partial class Application
+    public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
@@ -79,19 +79,19 @@ namespace UnityEngine
         public static void Quit() { PlayerLoop.QuitRequested = true; }
     }
 
-    public static partial class SleepTimeout
+    public static class SleepTimeout
     {
         public const int NeverSleep = -1;
     }
 
-    public static partial class Screen
+    public static class Screen
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
         public static int sleepTimeout { get; set; }
     }
 
-    public static partial class Debug
+    public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine("log: " + message); }
         public static void Log(object message, Object context) { Log(message); }
@@ -107,7 +107,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class TextAsset : Object
+    public class TextAsset : Object
     {
         public string text { get; private set; }
 
@@ -118,7 +118,7 @@ namespace UnityEngine
         }
     }
 
-    public static partial class Resources
+    public static class Resources
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         static readonly string[] textExtensions = { ".xml", ".txt", ".json" };
@@ -149,7 +149,7 @@ namespace UnityEngine
         }
     }
 
-    public static partial class PlayerPrefs
+    public static class PlayerPrefs
     {
         static Dictionary<string, string> values;
 
@@ -203,7 +203,7 @@ namespace UnityEngine
         }
     }
 
-    public partial struct LayerMask
+    public struct LayerMask
     {
         // The layers the game's code names, at fixed numbers.
         static readonly string[] names =

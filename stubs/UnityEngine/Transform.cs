@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Transform : Component, IEnumerable
+    public class Transform : Component, IEnumerable
     {
         [System.NonSerialized] internal Transform m_Parent;
         [System.NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -92,7 +92,7 @@ namespace UnityEngine
         public Transform FindChild(string name) { return Find(name); }
     }
 
-    public partial class RectTransform : Transform
+    public class RectTransform : Transform
     {
         public Vector2 anchoredPosition
         {

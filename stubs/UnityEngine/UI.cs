@@ -8,10 +8,10 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     [Serializable]
-    public abstract partial class UnityEventBase { }
+    public abstract class UnityEventBase { }
 
     [Serializable]
-    public partial class UnityEvent : UnityEventBase
+    public class UnityEvent : UnityEventBase
     {
         [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
 
@@ -30,7 +30,7 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public partial class PointerEventData { }
+    public class PointerEventData { }
 }
 
 namespace UnityEngine
@@ -38,7 +38,7 @@ namespace UnityEngine
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-    public sealed partial class Canvas : Behaviour
+    public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode;
         internal override void OnAttached() { gameObject.EnsureRectTransform(); }
@@ -47,29 +47,29 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public abstract partial class Graphic : MonoBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
         internal override void OnAttached() { gameObject.EnsureRectTransform(); }
     }
 
-    public partial class Image : Graphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
     }
 
-    public partial class RawImage : Graphic
+    public class RawImage : Graphic
     {
         public Texture texture;
     }
 
-    public partial class Text : Graphic
+    public class Text : Graphic
     {
         public string text = string.Empty;
     }
 
-    public partial class Selectable : MonoBehaviour
+    public class Selectable : MonoBehaviour
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
@@ -78,15 +78,15 @@ namespace UnityEngine.UI
         internal override void OnAttached() { gameObject.EnsureRectTransform(); }
     }
 
-    public partial class Button : Selectable
+    public class Button : Selectable
     {
         [Serializable]
-        public partial class ButtonClickedEvent : Events.UnityEvent { }
+        public class ButtonClickedEvent : Events.UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    public partial class Toggle : Selectable
+    public class Toggle : Selectable
     {
         public bool isOn;
     }
