@@ -129,10 +129,9 @@ namespace MadDay.Tests
             string name = path.Substring(dot + 1);
             Type type = owner as Type ?? owner.GetType();
             object instance = owner is Type ? null : owner;
-            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-            FieldInfo f = type.GetField(name, all);
+            FieldInfo f = type.GetField(name, All);
             if (f != null) { f.SetValue(instance, Convert(value, f.FieldType)); return; }
-            PropertyInfo p = type.GetProperty(name, all);
+            PropertyInfo p = type.GetProperty(name, All);
             p.SetValue(instance, Convert(value, p.PropertyType));
         }
 
@@ -140,7 +139,7 @@ namespace MadDay.Tests
         public object Call(string typeName, string method, params object[] args)
         {
             Type type = FindType(typeName);
-            foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance))
+            foreach (MethodInfo m in type.GetMethods(All))
                 if (m.Name == method && m.GetParameters().Length == args.Length)
                 {
                     object instance = m.IsStatic ? null : type.GetProperty("instance", BindingFlags.Public | BindingFlags.Static).GetValue(null);

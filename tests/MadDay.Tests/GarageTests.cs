@@ -6,7 +6,7 @@ using Xunit;
 
 namespace MadDay.Tests
 {
-    /// <summary>Jobs J11-J16, J18, J19 (garage, shops, coins and fuel, go, fortune wheel, free candy) and their rules.</summary>
+    /// <summary>The garage's jobs (garage, shops, coins and fuel, go, fortune wheel, free candy) and their rules.</summary>
     public class GarageTests
     {
         static readonly string[] Upgrades = { "gun", "armor", "launcher", "recharger", "ram" };
@@ -39,7 +39,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J11_GarageShowsProgressSpawnsTheCarAndGoesBack()
+        public void GarageShowsProgressSpawnsTheCarAndGoesBack()
         {
             using (GameSession s = Garage("Progress.game.currency", 1234, "Progress.game.candy", 2, "Progress.cars[0].armorActLev", 2))
             {
@@ -57,7 +57,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J12_UpgradesPayAdvanceAndStopAtMaximum()
+        public void UpgradesPayAdvanceAndStopAtMaximum()
         {
             using (GameSession s = Garage("Progress.game.currency", 100000))
             {
@@ -90,7 +90,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J13_ClothesAreBoughtEquippedAndUnequipped()
+        public void ClothesAreBoughtEquippedAndUnequipped()
         {
             using (GameSession s = Garage("Progress.game.currency", 1000))
             {
@@ -130,7 +130,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J14_PremiumItemsNeedAPaidPurchase()
+        public void PremiumItemsNeedAPaidPurchase()
         {
             using (GameSession s = Garage())
             {
@@ -176,7 +176,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J15_FuelPacksCostCoinsAndRealMoneyPacksStayUnpaid()
+        public void FuelPacksCostCoinsAndRealMoneyPacksStayUnpaid()
         {
             using (GameSession s = Garage("Progress.game.currency", 300, "Progress.gameEnergy.fuel", 20, "Progress.gameEnergy.lastTime", DateTime.Now))
             {
@@ -209,7 +209,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J16_GoTakesFuelOrOpensTheNoFuelDialog()
+        public void GoTakesFuelOrOpensTheNoFuelDialog()
         {
             using (GameSession s = Garage("Progress.gameEnergy.fuel", 50))
             {
@@ -239,7 +239,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J18_ASpinTakesACandyAndPaysTheSectorItStopsAt()
+        public void ASpinTakesACandyAndPaysTheSectorItStopsAt()
         {
             using (GameSession s = Garage("Progress.game.candy", 2))
             {
@@ -280,7 +280,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J19_AWatchedVideoGivesACandyAndStartsTheTimer()
+        public void AWatchedVideoGivesACandyAndStartsTheTimer()
         {
             using (GameSession s = Garage())
             {

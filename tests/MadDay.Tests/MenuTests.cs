@@ -20,7 +20,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J1_StartUpFadesTheSplashAndLoadsMenu()
+        public void StartUpFadesTheSplashAndLoadsMenu()
         {
             using (GameSession s = new GameSession("StartUp"))
             {
@@ -37,7 +37,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J2_SettingsToggleMusicAndSoundAndAreKept()
+        public void SettingsToggleMusicAndSoundAndAreKept()
         {
             string prefs = Path.Combine(Path.GetTempPath(), "madday-menu-" + Guid.NewGuid().ToString("N") + ".xml");
             try
@@ -52,8 +52,7 @@ namespace MadDay.Tests
                     Assert.Equal(false, s.Get("Progress.settings.isSound"));
                     Assert.Equal(false, s.Get("Audio.musicEnabled"));
                     Assert.Equal(false, s.Get("Audio.soundEnabled"));
-                    string icons = s.Show("_musicBtn/_musicIcons").Replace("\r", "");
-                    Assert.Equal("_musicIcons\n  2\n", icons);
+                    Assert.Equal("_musicIcons\n  2\n", s.Show("_musicBtn/_musicIcons").Replace("\r", ""));
                     Assert.Equal("_soundIcons\n  2\n", s.Show("_soundBtn/_soundIcons").Replace("\r", ""));
                     s.Run("click _closeBtn");
                     Assert.DoesNotContain("_mainSettingsPanel", s.Show());
@@ -71,7 +70,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J3_CreditsScrollAndCheatsWork()
+        public void CreditsScrollAndCheatsWork()
         {
             using (GameSession s = new GameSession("Menu"))
             {
@@ -106,7 +105,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J4_ResetPutsProgressBackOrKeepsIt()
+        public void ResetPutsProgressBackOrKeepsIt()
         {
             using (GameSession s = new GameSession("Menu"))
             {
@@ -136,7 +135,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J8_PlayShowsComicsThenTutorialRaceThenGarage()
+        public void PlayShowsComicsThenTutorialRaceThenGarage()
         {
             using (GameSession s = new GameSession("Menu"))
             {
@@ -158,7 +157,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J9_EndlessTakesFuelOrShowsThePopup()
+        public void EndlessTakesFuelOrShowsThePopup()
         {
             using (GameSession s = new GameSession("Menu"))
             {
@@ -179,7 +178,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J10_EscapeQuitsFromMenuAndLeavesGarage()
+        public void EscapeQuitsFromMenuAndLeavesGarage()
         {
             using (GameSession s = new GameSession("Menu"))
             {

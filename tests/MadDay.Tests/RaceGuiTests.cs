@@ -6,7 +6,7 @@ using Xunit;
 
 namespace MadDay.Tests
 {
-    /// <summary>Jobs J25 (its window), J26, J28, J29, J30 (the race's GUI and end) and the HUD rules.</summary>
+    /// <summary>The race's GUI and end (result window, pause menu, finish, tutorials, leaderboard) and the HUD rules.</summary>
     public class RaceGuiTests
     {
 
@@ -54,7 +54,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J25_PlayerKilledShowsResultCountingUp()
+        public void PlayerKilledShowsResultCountingUp()
         {
             using (GameSession s = Race())
             {
@@ -103,7 +103,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J25_ReviveFromDayTwo()
+        public void ReviveFromDayTwo()
         {
             using (GameSession s = Race(2, true, null, "Progress.game.boostRevive", 1))
             {
@@ -122,7 +122,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J26_PauseMenu()
+        public void PauseMenu()
         {
             using (GameSession s = Race())
             {
@@ -161,7 +161,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J28_FinishPlaysFinalComicsThenResultThenEndless()
+        public void FinishPlaysFinalComicsThenResultThenEndless()
         {
             using (GameSession s = Race())
             {
@@ -197,7 +197,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J29_FirstRacePromptsJumpAndShootThenMovesOn()
+        public void FirstRacePromptsJumpAndShootThenMovesOn()
         {
             using (GameSession s = Race(1, false))
             {
@@ -217,7 +217,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J29_BoostersTutorialOnDayTwo()
+        public void BoostersTutorialOnDayTwo()
         {
             using (GameSession s = new GameSession("Trip"))
             {
@@ -252,7 +252,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J29_LeaderboardTutorialAfterTheCountLogsIn()
+        public void LeaderboardTutorialAfterTheCountLogsIn()
         {
             string file = FacebookFile();
             try
@@ -278,7 +278,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J30_LeaderboardAndAvatarsFromFacebookFriends()
+        public void LeaderboardAndAvatarsFromFacebookFriends()
         {
             string file = FacebookFile();
             try

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace MadDay.Tests
 {
-    /// <summary>Jobs J20 to J25 and J27 (the race: level, car and player, weapons, collectibles, enemies, bosses,
+    /// <summary>The race's jobs (level, car and player, weapons, collectibles, enemies, bosses, death,
     /// endless) and the rules under them: LevelGenerator's distance, the skipping of beaten bosses, weapon and health.
     /// The level is src/Assets/Levels/Trip.xml: start_01 (-80..120), tutorial_01 (looped on the first race),
     /// main_01 (static enemy at 290), main_02 (the house: out at 640, in at its door at 643; repair at 620, berserk at 720), main_03
@@ -69,7 +69,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J20_TripLoadsTheLevelPlacesTheCarAndLoadsTheGui()
+        public void TripLoadsTheLevelPlacesTheCarAndLoadsTheGui()
         {
             using (GameSession s = new GameSession("Trip"))
             {
@@ -93,7 +93,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J21_CarDrivesJumpsTwiceFiresAndThePlayerLeavesAndBoards()
+        public void CarDrivesJumpsTwiceFiresAndThePlayerLeavesAndBoards()
         {
             using (GameSession s = Race())
             {
@@ -146,7 +146,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J22_CoinsCandyRepairBerserkAndTripleRocketsAreCollected()
+        public void CoinsCandyRepairBerserkAndTripleRocketsAreCollected()
         {
             using (GameSession s = Race())
             {
@@ -175,7 +175,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J23_EnemiesComeShootHurtDieForCoinsAndDropABooster()
+        public void EnemiesComeShootHurtDieForCoinsAndDropABooster()
         {
             using (GameSession s = Race(true, "Progress.game.StaticEnemyesKilled", 30))
             {
@@ -202,7 +202,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J24_TheBossHoldsTheLevelLeavesAtItsStepAndEndsTheTripAtTheLast()
+        public void TheBossHoldsTheLevelLeavesAtItsStepAndEndsTheTripAtTheLast()
         {
             using (GameSession s = Race())
             {
@@ -231,7 +231,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J27_EndlessStartsFarRightWithEnemiesFromEndlessAIs()
+        public void EndlessStartsFarRightWithEnemiesFromEndlessAIs()
         {
             using (GameSession s = new GameSession("Trip"))
             {

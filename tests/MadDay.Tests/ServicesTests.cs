@@ -5,7 +5,7 @@ using Xunit;
 
 namespace MadDay.Tests
 {
-    /// <summary>Jobs J5, J6, J7, J17 (restore, Facebook, Game Center, mail and friends).</summary>
+    /// <summary>The services' jobs (restore, Facebook, Game Center, mail and friends).</summary>
     public class ServicesTests : IDisposable
     {
         string facebookFile, startLog;
@@ -35,7 +35,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J5_RestoreFindsNothingAndShowsTheFailedWindow()
+        public void RestoreFindsNothingAndShowsTheFailedWindow()
         {
             using (GameSession s = Start())
             {
@@ -50,7 +50,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J6_FacebookLogInAndOutFromTheMenu()
+        public void FacebookLogInAndOutFromTheMenu()
         {
             using (GameSession s = Start(Friends))
             {
@@ -67,7 +67,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J6_OfflineLogInFailsWithTheConnectionDialog()
+        public void OfflineLogInFailsWithTheConnectionDialog()
         {
             using (GameSession s = Start(Friends, true))
             {
@@ -78,7 +78,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J7_AchievementsAndScoresShowWhatWasReported()
+        public void AchievementsAndScoresShowWhatWasReported()
         {
             using (GameSession s = Start())
             {
@@ -93,7 +93,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J7_OfflineOpensTheConnectionDialog()
+        public void OfflineOpensTheConnectionDialog()
         {
             using (GameSession s = Start(null, true))
             {
@@ -118,7 +118,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J17_MailAcceptsTheGiftAndAnswersTheAsk()
+        public void MailAcceptsTheGiftAndAnswersTheAsk()
         {
             using (GameSession s = Garage())
             {
@@ -149,7 +149,7 @@ namespace MadDay.Tests
         }
 
         [Fact]
-        public void J17_NoFuelAsksTheCheckedFriends()
+        public void NoFuelAsksTheCheckedFriends()
         {
             using (GameSession s = Garage())
             {
